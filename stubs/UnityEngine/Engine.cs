@@ -251,18 +251,20 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Draws nothing; a button answers true in the OnGUI that follows a host click on its label.
+    /// Draws nothing but keeps the last OnGUI's buttons and labels for the host's show; a button
+    /// answers true in the OnGUI that follows a host click on its label.
     /// </summary>
     public static class GUILayout
     {
         public static bool Button(string text, params GUILayoutOption[] options)
         {
+            PlayerLoop.guiLines.Add("[" + text + "]");
             if (PlayerLoop.guiClick != text) return false;
             PlayerLoop.guiClickHit = true;
             return true;
         }
 
-        public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { }
+        public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { PlayerLoop.guiLines.Add(text); }
 
         public static void Space(float pixels) { }
 

@@ -20,6 +20,7 @@ namespace UnityEngine
         internal static List<Coroutine> coroutines = new List<Coroutine>();
         internal static string guiClick;
         internal static bool guiClickHit;
+        internal static List<string> guiLines = new List<string>();
         static readonly HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
 
         /// <summary>Empties the scene and the clock, as a fresh start of the program.</summary>
@@ -33,6 +34,7 @@ namespace UnityEngine
             Input.mousePosition = Vector3.zero;
             Input.keyDown = null;
             guiClick = null;
+            guiLines.Clear();
             Random.rng = new System.Random(0);
             PlayerPrefs.Load();
             DG.Tweening.DOTween.Clear();
@@ -134,6 +136,7 @@ namespace UnityEngine
             }
             foreach (var mb in Behaviours())
                 if (!mb.destroyed && mb.started && mb.isActiveAndEnabled) Send(mb, "Update");
+            guiLines.Clear();
             foreach (var mb in Behaviours())
                 if (!mb.destroyed && mb.started && mb.isActiveAndEnabled) Send(mb, "OnGUI");
             guiClick = null;
@@ -253,6 +256,7 @@ namespace UnityEngine
         {
             var sb = new StringBuilder();
             foreach (var go in objects.Where(o => o.transform.parent == null && o.activeInHierarchy).ToArray()) Show(go.transform, 0, sb);
+            foreach (var line in guiLines) sb.Append(line).Append('\n');
             return sb.ToString();
         }
 

@@ -23,6 +23,17 @@ public static class Play
         return go;
     }
 
+    /// <summary>What the game printed while it did the action.</summary>
+    public static string Output(System.Action action)
+    {
+        var old = System.Console.Out;
+        var writer = new StringWriter();
+        System.Console.SetOut(writer);
+        try { action(); }
+        finally { System.Console.SetOut(old); }
+        return writer.ToString();
+    }
+
     public static void Click(string path)
     {
         Assert.True(PlayerLoop.Click(Find(path)), "nothing to click on " + path);
