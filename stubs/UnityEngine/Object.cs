@@ -52,6 +52,7 @@ namespace UnityEngine
             var copy = new GameObject(original.name + "(Clone)");
             copy.placeholder = true;
             copy.prefabPath = original.prefabPath;
+            PlayerLoop.AddViewColliders(copy);
             return copy;
         }
 

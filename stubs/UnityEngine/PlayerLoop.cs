@@ -98,6 +98,24 @@ namespace UnityEngine
                     f.SetValue(mb, p.Value.EnumerateArray().Select(e => Resources.Load<Sprite>(e.GetString())).ToArray());
                 else if (f.FieldType == typeof(Sprite))
                     f.SetValue(mb, Resources.Load<Sprite>(p.Value.GetString()));
+                else if (f.FieldType == typeof(Button[]))
+                    f.SetValue(mb, p.Value.EnumerateArray().Select(e => mb.transform.Find(e.GetString()).GetComponent<Button>()).ToArray());
+            }
+        }
+
+        /// <summary>
+        /// The children that a prefab's JSON view names under "colliders" carry a "Collision" trigger
+        /// collider, as in the prefab.
+        /// </summary>
+        internal static void AddViewColliders(GameObject go)
+        {
+            var json = go.prefabPath == null ? null : Resources.ReadText(go.prefabPath);
+            if (json == null || !JsonDocument.Parse(json).RootElement.TryGetProperty("colliders", out var paths)) return;
+            foreach (var path in paths.EnumerateArray())
+            {
+                var child = go.transform.Find(path.GetString()).gameObject;
+                child.tag = "Collision";
+                child.AddComponent<BoxCollider2D>().isTrigger = true;
             }
         }
 
@@ -207,19 +225,28 @@ namespace UnityEngine
             return null;
         }
 
-        /// <summary>A click invokes the object's Button, else the first click handler up its parents.</summary>
+        /// <summary>
+        /// As the event system does: the first object up from the clicked one that has click handlers
+        /// (a Button is one) gets the click in all of them. An exception is logged, not thrown.
+        /// </summary>
         public static bool Click(GameObject go)
         {
             Input.mousePosition = ScreenPoint(go);
-            var button = go.components.OfType<Button>().FirstOrDefault();
-            if (button != null && button.enabled) button.onClick.Invoke();
-            else
+            for (var t = go.transform; t != null; t = t.parent)
             {
-                var handler = Handler<IPointerClickHandler>(go);
-                if (handler == null) return false;
-                handler.OnPointerClick(new PointerEventData { position = Input.mousePosition, pointerPress = go });
+                var handlers = t.gameObject.components.OfType<IPointerClickHandler>().Where(h => (h as Behaviour)?.enabled != false).ToArray();
+                if (handlers.Length == 0) continue;
+                var data = new PointerEventData { position = Input.mousePosition, pointerPress = t.gameObject, pointerEnter = go };
+                foreach (var h in handlers) Guard(() => h.OnPointerClick(data));
+                return true;
             }
-            return true;
+            return false;
+        }
+
+        static void Guard(Action action)
+        {
+            try { action(); }
+            catch (Exception e) { Debug.LogException(e); }
         }
 
         /// <summary>Marks an OnGUI button label as clicked for the next frame's OnGUI.</summary>
@@ -240,12 +267,12 @@ namespace UnityEngine
             var begin = Handler<IBeginDragHandler>(from);
             if (begin == null) return false;
             Input.mousePosition = ScreenPoint(from);
-            begin.OnBeginDrag(new PointerEventData { position = Input.mousePosition, pointerPress = from });
+            Guard(() => begin.OnBeginDrag(new PointerEventData { position = Input.mousePosition, pointerPress = from, pointerEnter = from }));
             Input.mousePosition = ScreenPoint(onto);
-            var data = new PointerEventData { position = Input.mousePosition, pointerPress = from };
-            Handler<IDragHandler>(from)?.OnDrag(data);
+            var data = new PointerEventData { position = Input.mousePosition, pointerPress = from, pointerEnter = onto };
+            Guard(() => Handler<IDragHandler>(from)?.OnDrag(data));
             Frame();
-            Handler<IEndDragHandler>(from)?.OnEndDrag(data);
+            Guard(() => Handler<IEndDragHandler>(from)?.OnEndDrag(data));
             return true;
         }
 

@@ -24,10 +24,12 @@ namespace UnityEngine.Events
 
 namespace UnityEngine.EventSystems
 {
+    /// <summary>pointerEnter is the object under the pointer; pointerPress the one that took the press.</summary>
     public class PointerEventData
     {
         public Vector2 position;
         public GameObject pointerPress;
+        public GameObject pointerEnter;
     }
 
     public interface IEventSystemHandler { }
@@ -87,11 +89,13 @@ namespace UnityEngine.UI
         public void CalculateLayoutInputHorizontal() { }
     }
 
-    public class Button : Behaviour
+    public class Button : Behaviour, EventSystems.IPointerClickHandler
     {
         public class ButtonClickedEvent : Events.UnityEvent { }
 
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
+
+        public void OnPointerClick(EventSystems.PointerEventData eventData) { onClick.Invoke(); }
     }
 
     public class GridLayoutGroup : Behaviour
