@@ -65,7 +65,7 @@ public class ChapterViewMediator : Mediator
         if (levelVO.isOpen)
         {
             SendNotification(ChapterCommand.EXIT_CHAPTER_VIEW_N);
-            SendNotification("ENTER_LEVEL_VIEW_N", levelVO);
+            SendNotification(LevelCommand.ENTER_LEVEL_VIEW_N, levelVO);
         }
         else
         {

@@ -71,6 +71,7 @@ public class ChapterTests
         Assert.Equal("L000000", Assert.Single(spy.levels).id);
         Assert.False(Active(View));
         Assert.False(Active("Canvas/LevelInfoWindow(Clone)"));
+        Assert.True(Active("L000000(Clone)"));
     }
 
     [Fact]
