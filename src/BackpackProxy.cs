@@ -12,4 +12,28 @@ public class BackpackProxy : Proxy
     public BackpackProxy() : base(P_NAME)
     {
     }
+
+    public void AddItem(ItemVO itemVO)
+    {
+        if (itemsDic.ContainsKey(itemVO.itemId))
+        {
+            itemsDic[itemVO.itemId].num += itemVO.num;
+        }
+        else
+        {
+            itemsDic[itemVO.itemId] = itemVO;
+        }
+    }
+
+    /// <summary>
+    /// One of the item is used up; the last one leaves the backpack.
+    /// </summary>
+    public void UseItem(ItemVO itemVO)
+    {
+        itemsDic[itemVO.itemId].num--;
+        if (itemsDic[itemVO.itemId].num <= 0)
+        {
+            itemsDic.Remove(itemVO.itemId);
+        }
+    }
 }

@@ -81,7 +81,7 @@ public class L000000 : BaseLogic {
     //关卡简介界面动画
     IEnumerator NewGuidAnim() {
         yield return new WaitForSeconds(1.5f);
-        newGuid.GetComponent<CanvasGroup>().DOFade(1f, 1.5f);
+        newGuid.GetComponent<CanvasGroup>().DOFade(1f, 1.5f).OnComplete(newGuid.ShowBtn);
     }
 
     //开始关卡动画

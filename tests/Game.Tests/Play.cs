@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -38,5 +39,34 @@ public static class Play
     {
         Assert.True(PlayerLoop.Click(Find(path)), "nothing to click on " + path);
         PlayerLoop.Frame();
+    }
+
+    /// <summary>Drags the backpack's item onto the object at the path.</summary>
+    public static void DragItem(string itemId, string onto)
+    {
+        Assert.True(PlayerLoop.Drag(Find("Canvas/MainUI(Clone)/RightBar/ItemPanel/" + itemId), Find(onto)));
+        PlayerLoop.Frame();
+    }
+
+    /// <summary>The result window shows a win and the level is finished.</summary>
+    public static void Won(string id)
+    {
+        Assert.True(Find("Canvas/LevelResultWindow(Clone)/Win").activeSelf);
+        Assert.True(((ChapterProxy)PureMVC.Patterns.Facade.Instance.RetrieveProxy(ChapterProxy.P_NAME)).levelVODic[id].isFinish);
+    }
+
+    /// <summary>Opens level T from the chapter screen, the levels before it finished.</summary>
+    public static T Enter<T>() where T : BaseLogic
+    {
+        Start();
+        Click("Canvas/LoginView(Clone)/StartGame");
+        PlayerLoop.Frame();
+        var chapter = (ChapterProxy)PureMVC.Patterns.Facade.Instance.RetrieveProxy(ChapterProxy.P_NAME);
+        var levelVO = chapter.levelVODic[typeof(T).Name];
+        foreach (var vo in chapter.levelVOList.TakeWhile(vo => vo != levelVO)) vo.isFinish = true;
+        Click("Canvas/ChapterView(Clone)/ScrollView/Viewport/Content/Page_" + (levelVO.levelData.index / 6 + 1) + "/" + levelVO.id);
+        Click("Canvas/LevelInfoWindow(Clone)/StartBtn");
+        PlayerLoop.Frame();
+        return Find(levelVO.id + "(Clone)").GetComponent<T>();
     }
 }
