@@ -92,10 +92,7 @@ public class L000001 : BaseLogic {
             SoundManager.instance.PlaySound("sfx/Sound/L000001/巨石落下声");
             levelState = LevelState.progress;
             FoXiangHead.transform.DOLocalRotate(new Vector3(0, 0, -90), 1f);
-            // base.LevelFinish is called here and again through the override, so the base method
-            // runs twice for this ending.
             FoXiangHead.transform.DOLocalMove(new Vector3(5.31f, -2.09f, FoXiangHead.transform.localPosition.z), 0.5f).OnComplete(delegate () {
-                base.LevelFinish(false, "", 1.5f);
                 SoundManager.instance.PlayDelayedSound("sfx/Sound/L000001/走火入魔声效", false,1f);
                 LevelFinish(false, "张有忌被这突然奇来的声音吓了一大跳，心智混乱导致功法出错，走火入魔……");
             });

@@ -105,8 +105,7 @@ public class L000021 : BaseLogic
                     yield return new WaitForSeconds(4f);
                     _StageA.QiPao.gameObject.SetActive(false);
                 }
-                // Waits a frame while the bubble is already shown, so the loop never spins.
-                else yield return null;
+                else yield return null;    // waits a frame while the bubble is shown, so the loop never spins
             }  
         }
     }

@@ -177,7 +177,8 @@ namespace L000019Stage
 
         /// <summary>
         /// A dart paid to the waiter counts toward the wine and is consumed. A dart given to the
-        /// old man wins him over only when it is the young man's; otherwise it is kept.
+        /// old man wins him over only when it is the young man's, and then goes before paying the
+        /// waiter (the two may overlap); otherwise it is kept.
         /// </summary>
         public bool OnItemDragEnded(List<GameObject> colliderList, GameObject dragTarget)
         {
@@ -185,7 +186,14 @@ namespace L000019Stage
 
             if (dragTarget.GetComponent<UIDragItem>().itemVO.itemId == "B019004")
             {
-                if (colliderList.Contains(XiaoEr))
+                bool result = this.l000019.IsGetFeiPiao && !this.l000019.IsLaoRenGetFeiPiao;
+                if (result && colliderList.Contains(LaoRen))
+                {
+                    this.l000019.IsLaoRenGetFeiPiao = true;
+                    isConsume = true;
+                    this.l000019.GeiLaoRenFeiBiaoResult(true);
+                }
+                else if (colliderList.Contains(XiaoEr))
                 {
                     SoundManager.instance.PlaySound("sfx/Sound/L000019/付钱与收钱音效", false);
                     this.l000019.HasBeenPaidCastNum++;
@@ -193,13 +201,7 @@ namespace L000019Stage
                 }
                 else if (colliderList.Contains(LaoRen))
                 {
-                    bool result = this.l000019.IsGetFeiPiao && !this.l000019.IsLaoRenGetFeiPiao;
-                    if (result)
-                    {
-                        this.l000019.IsLaoRenGetFeiPiao = true;
-                        isConsume = true;
-                    }
-                    this.l000019.GeiLaoRenFeiBiaoResult(result);
+                    this.l000019.GeiLaoRenFeiBiaoResult(false);
                 }
             }
 

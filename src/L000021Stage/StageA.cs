@@ -79,6 +79,10 @@ namespace L000021Stage
             else if (target == Player)
             {
                 this.l000021.IStageShowDialog(true, "女侠中了毒，碗里已经放了" + PutToWanList.Count + "样东西。");
+                this.l000021.DelayToExecute(3f, delegate ()
+                {
+                    this.l000021.IStageShowDialog(false);
+                });
             }
             else if (target == NvXia)
             {

@@ -1,0 +1,56 @@
+using PureMVC.Patterns;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>Levels L000014, L000016 and L000018 played from the chapter screen to an ending.</summary>
+public class Levels2Tests
+{
+    /// <summary>Takes the item a click gave out of the reward window and drops it from its slot.</summary>
+    static void TakeAndDrag(string itemId, string onto)
+    {
+        Play.Click("Canvas/RewardWindow(Clone)");
+        Play.DragItem(itemId, onto);
+    }
+
+    static void AssertEnding(string id, bool won, string content)
+    {
+        Assert.Equal(content, Play.Find("Canvas/LevelResultWindow(Clone)/ResultLb").GetComponent<Text>().text);
+        var chapter = (ChapterProxy)Facade.Instance.RetrieveProxy(ChapterProxy.P_NAME);
+        Assert.Equal(won, chapter.levelVODic[id].isFinish);
+    }
+
+    [Fact]
+    public void L000014TheMastersStoneHitsThePlayerFirst()
+    {
+        Play.Enter<L000014>();
+        Play.Click("L000014(Clone)/shitou");
+        TakeAndDrag("B014005", "L000014(Clone)/Player");
+        PlayerLoop.Wait(4);
+        AssertEnding("L000014", false, "1次飞镖，你都没有打到老夫，再去练几年吧！");
+    }
+
+    [Fact]
+    public void L000016TheWebTheSwatAndTheFrogLeaveThePlayerCalm()
+    {
+        Play.Enter<L000016>();
+        Play.Click("L000016(Clone)/ZhiZhuWang");
+        TakeAndDrag("B016002", "L000016(Clone)/cangying_1");
+        Play.Click("L000016(Clone)/cangying_2");
+        PlayerLoop.Wait(15);
+        Assert.True(Play.Find("L000016(Clone)/ShiFu/paicangying").activeSelf);
+        Assert.Null(GameObject.Find("L000016(Clone)/cangying_3"));
+        AssertEnding("L000016", true, "有忌年纪轻轻，定力居然如此了得，真是后生可畏，能成大气呀！");
+    }
+
+    [Fact]
+    public void L000018TheWalletHandedToTheWaiterFeedsEveryone()
+    {
+        Play.Enter<L000018>();
+        Play.Click("L000018(Clone)/Player");
+        TakeAndDrag("B018001", "L000018(Clone)/XiaoEr");
+        PlayerLoop.Wait(4.5f);
+        Assert.Null(GameObject.Find("L000018(Clone)/ZhengChao"));
+        AssertEnding("L000018", true, "没有吃吃喝喝解决不了的事，如果有，就再来一顿。");
+    }
+}

@@ -1,0 +1,71 @@
+using PureMVC.Patterns;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>Levels L000020, L000022 and L000024 played from the chapter screen to an ending.</summary>
+public class Levels3Tests
+{
+    const string UI = "Canvas/MainUI(Clone)/";
+    const string Result = "Canvas/LevelResultWindow(Clone)";
+
+    /// <summary>Clicks the skill until the skill bar goes.</summary>
+    static void Fight(string skill)
+    {
+        for (int i = 0; i < 40 && GameObject.Find(UI + "SkillBar(Clone)") != null; i++)
+        {
+            Play.Click(UI + "SkillBar(Clone)/" + skill);
+            PlayerLoop.Wait(1);
+        }
+    }
+
+    static void Pick(string path)
+    {
+        Play.Click(path);
+        Play.Click("Canvas/RewardWindow(Clone)");
+    }
+
+    static void AssertWon(string id, string content)
+    {
+        Play.Won(id);
+        Assert.Equal(content, Play.Find(Result + "/ResultLb").GetComponent<Text>().text);
+    }
+
+    [Fact]
+    public void L000020TheBystandersFinishTheHalfBeatenVillain()
+    {
+        Play.Enter<L000020>();
+        Fight("cijian");
+        Assert.Equal("50/100", Play.Find(UI + "VSBar(Clone)/RBar/HpLb").GetComponent<Text>().text);
+        PlayerLoop.Wait(2.5f);
+        AssertWon("L000020", "了不得，了不得，居然还有这种操作，吃瓜群众抢人头啊！");
+    }
+
+    [Fact]
+    public void L000022TheChestGuardStopsTheSneakAttack()
+    {
+        const string L = "L000022(Clone)/";
+        Play.Enter<L000022>();
+        Fight("cijian");
+        PlayerLoop.Wait(1);
+        Pick(L + "LuRen/XiaoPang");
+        Assert.True(PlayerLoop.Drag(Play.Find(UI + "RightBar/ItemPanel/B022001"), Play.Find(L + "Player")));
+        PlayerLoop.Frame();
+        Play.Click(UI + "ChoiceBar(Clone)/FangGuo");
+        PlayerLoop.Wait(4);
+        AssertWon("L000022", "白飘飘，你这几年在江湖算是白混了，受死吧！");
+    }
+
+    [Fact]
+    public void L000024TheFrogKeepsTheJuniorQuietAndTheJugMisses()
+    {
+        const string L = "L000024(Clone)/";
+        Play.Enter<L000024>();
+        Pick(L + "Frog");
+        PlayerLoop.Wait(4);
+        GameObject xsd = GameObject.Find(L + "Xsd_1") ?? Play.Find(L + "Xsd_2");
+        Assert.True(PlayerLoop.Drag(Play.Find(UI + "RightBar/ItemPanel/B024002"), xsd));
+        PlayerLoop.Wait(9);
+        AssertWon("L000024", "哈哈，我张有忌果然是一表人才，人中之龙啊，能够这么顺利的躲开师傅的暗器，连我都佩服我自己，老铁门赶紧双击一波6666啊。");
+    }
+}
