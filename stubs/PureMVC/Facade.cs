@@ -45,17 +45,6 @@ namespace PureMVC.Patterns
             return proxy;
         }
 
-        public IProxy RemoveProxy(string proxyName)
-        {
-            IProxy proxy;
-            if (proxies.TryGetValue(proxyName, out proxy))
-            {
-                proxies.Remove(proxyName);
-                proxy.OnRemove();
-            }
-            return proxy;
-        }
-
         public void RegisterCommand(string notificationName, Type commandType)
         {
             RemoveCommand(notificationName);

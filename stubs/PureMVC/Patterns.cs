@@ -36,12 +36,9 @@ namespace PureMVC.Patterns
     public class Proxy : Notifier, IProxy
     {
         public string ProxyName { get; private set; }
-        public object Data { get; set; }
-
-        public Proxy(string proxyName, object data = null)
+        public Proxy(string proxyName)
         {
             ProxyName = proxyName;
-            Data = data;
         }
 
         public virtual void OnRegister() { }

@@ -12,8 +12,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
-        public static void LogError(object message) { Console.WriteLine("Error: " + message); }
         public static void LogException(Exception e) { Console.WriteLine("Exception: " + e); }
     }
 
@@ -30,7 +28,7 @@ namespace UnityEngine
         public static bool fullScreen;
     }
 
-    public enum KeyCode { None, Escape, Space, Return }
+    public enum KeyCode { None, Escape }
 
     public static class Input
     {
@@ -43,8 +41,6 @@ namespace UnityEngine
     public static class Application
     {
         public static string persistentDataPath = Path.Combine(Directory.GetCurrentDirectory(), "save");
-
-        public static void Quit() { Debug.Log("Application.Quit"); }
     }
 
     /// <summary>A key-value store kept in one file under Application.persistentDataPath.</summary>
@@ -185,11 +181,9 @@ namespace UnityEngine
         public AudioClip clip;
         public bool loop;
         public float volume = 1f;
-        public bool isPlaying;
+        public void Play() { }
 
-        public void Play() { isPlaying = true; }
-
-        public void Stop() { isPlaying = false; }
+        public void Stop() { }
     }
 
     public struct AnimatorStateInfo
@@ -213,10 +207,6 @@ namespace UnityEngine
         public void SetBool(string name, bool value) { parameters[name] = value; }
 
         public void SetInteger(string name, int value) { parameters[name] = value; }
-
-        public bool GetBool(string name) { return parameters.TryGetValue(name, out var v) && (bool)v; }
-
-        public int GetInteger(string name) { return parameters.TryGetValue(name, out var v) ? (int)v : 0; }
 
         public void Play(string stateName) { states[0] = (stateName, Time.time); }
 

@@ -202,11 +202,6 @@ namespace UnityEngine
         {
             if (co != null) co.done = true;
         }
-
-        public void StopAllCoroutines()
-        {
-            foreach (var co in PlayerLoop.coroutines) if (co.owner == this) co.done = true;
-        }
     }
 
     public class YieldInstruction { }
