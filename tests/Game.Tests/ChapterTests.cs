@@ -118,4 +118,19 @@ public class ChapterTests
         Assert.All(chapter.levelVOList, levelVO => Assert.Equal(new[] { 1, 1, 1 }, levelVO.hintArr));
         Assert.False(Active(View + "/HelpBtn"));
     }
+
+    [Fact]
+    public void ASharePaysAtMostShareMaxCountTimesADay()
+    {
+        var recharge = EnterChapter();
+        Play.Click(View + "/JinBiBtn");
+        for (int i = 0; i <= GameConfig.shareMaxCount; i++) Play.Click("Canvas/ShopWindow(Clone)/ShareBtn");
+        Assert.Equal(GameConfig.shareMoney * GameConfig.shareMaxCount, recharge.money);
+
+        var save = ((StorageProxy)Facade.Instance.RetrieveProxy(StorageProxy.P_NAME)).gameSaveData;
+        save.lastShareTimestamp -= 86400;
+        Play.Click("Canvas/ShopWindow(Clone)/ShareBtn");
+        Assert.Equal(GameConfig.shareMoney * (GameConfig.shareMaxCount + 1), recharge.money);
+        Assert.Equal(1, save.dayShareCount);
+    }
 }

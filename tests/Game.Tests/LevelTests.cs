@@ -142,4 +142,20 @@ public class LevelTests
         Assert.Null(GameObject.Find(Level));
         Play.Find("L000001(Clone)");
     }
+
+    [Fact]
+    public void TheLossThatReachesRewardGLCountUnlocksEveryHintOnce()
+    {
+        Play.Start();
+        var save = ((StorageProxy)Facade.Instance.RetrieveProxy(StorageProxy.P_NAME)).gameSaveData;
+        save.lostCount = GameConfig.rewardGLCount - 2;
+        LevelVO levelVO = Chapter.levelVOList[1];
+        Assert.Equal(new[] { 0, 0 }, Chapter.LevelResult(levelVO, false));
+        Assert.Equal(0, levelVO.hintArr[2]);
+        Assert.Equal(new[] { 0, 1 }, Chapter.LevelResult(levelVO, false));
+        Assert.All(Chapter.levelVOList, vo => Assert.Equal(new[] { 1, 1, 1 }, vo.hintArr));
+        Assert.False(Recharge.CanDoRecharge(RechargeType.GongLue));
+        Assert.Equal(new[] { 0, 0 }, Chapter.LevelResult(levelVO, false));
+        Assert.Equal(GameConfig.rewardGLCount + 1, save.lostCount);
+    }
 }
