@@ -1,4 +1,4 @@
-// Stand-in for the TalkingData analytics SDK (TDGAMission, TDGAAccount, global namespace),
+// Stand-in for the TalkingData analytics SDK (TDGAMission, TDGAAccount, TalkingDataGA; global namespace),
 // written from the game's calls. Nothing is sent: each call prints one line.
 using UnityEngine;
 
