@@ -96,7 +96,6 @@ public class ChapterViewMediator : Mediator
                     {
                         if (paid)
                         {
-                            chapterProxy.UnLockAllLevelHints();
                             chapterView.ShowGongLue(false);
                             chapterView.helpWindow.OnClose();
                         }

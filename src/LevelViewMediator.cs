@@ -282,7 +282,7 @@ public class LevelViewMediator : Mediator
     }
 
     /// <summary>
-    /// The GongLue pack unlocks every hint.
+    /// A paid GongLue pack has unlocked every hint, so the open hint window shows them.
     /// </summary>
     void OpenHelpWindow()
     {
@@ -293,7 +293,6 @@ public class LevelViewMediator : Mediator
             {
                 if (paid)
                 {
-                    chapterProxy.UnLockAllLevelHints();
                     if (hintWindow != null)
                     {
                         hintWindow.UpdateView(levelVO);

@@ -37,7 +37,7 @@ public class RechargeProxy : Proxy
 
     /// <summary>
     /// Buys the pack through the store; a paid pack gives its coins, and firstGive too the first
-    /// time its type is bought.
+    /// time its type is bought; a paid GongLue pack unlocks every hint.
     /// </summary>
     public void Recharge(RechargeData rechargeData, Action<bool> onResult = null)
     {
@@ -48,8 +48,15 @@ public class RechargeProxy : Proxy
                 bool isFirst = !rechargeDataList.Exists(data => data.type == rechargeData.type);
                 rechargeDataList.Add(rechargeData);
                 AddMoney(rechargeData.give + (isFirst ? rechargeData.firstGive : 0));
-                StorageProxy storageProxy = Facade.RetrieveProxy(StorageProxy.P_NAME) as StorageProxy;
-                storageProxy.SaveGameData();
+                if (rechargeData.type == (int)RechargeType.GongLue)
+                {
+                    // Unlocking every hint saves the game too.
+                    (Facade.RetrieveProxy(ChapterProxy.P_NAME) as ChapterProxy).UnLockAllLevelHints();
+                }
+                else
+                {
+                    (Facade.RetrieveProxy(StorageProxy.P_NAME) as StorageProxy).SaveGameData();
+                }
                 SendNotification(RECHARGE_SUCCESS_N, rechargeData);
             }
             else
