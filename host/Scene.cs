@@ -14,9 +14,10 @@ public static class Scene
         camera.AddComponent<Camera>();
         // A camera-space canvas: 100 canvas pixels are one world unit, as the camera shows them.
         new GameObject("Canvas").transform.localScale = new Vector3(0.01f, 0.01f, 0.01f);
-        // The scene's own content is not in this repository: its object is a blank placeholder.
+        // The scene's own content is not in this repository: its object is a blank placeholder that
+        // holds the script.
         var scene = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(script));
         scene.name = script;
-        scene.AddComponent(Type.GetType(script + ", Game", true));
+        scene.GetComponent(Type.GetType(script + ", Game", true));
     }
 }

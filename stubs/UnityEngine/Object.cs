@@ -52,7 +52,7 @@ namespace UnityEngine
             var copy = new GameObject(original.name + "(Clone)");
             copy.placeholder = true;
             copy.prefabPath = original.prefabPath;
-            PlayerLoop.AddViewColliders(copy);
+            PlayerLoop.ApplyView(copy);
             return copy;
         }
 
@@ -82,7 +82,7 @@ namespace UnityEngine
         internal GameObject(string name, bool inScene)
         {
             this.name = name;
-            AddComponentInternal(typeof(RectTransform), false);
+            AddComponentInternal(typeof(RectTransform), false, false);
             if (inScene) PlayerLoop.objects.Add(this);
         }
 
@@ -121,16 +121,18 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
-        public Component AddComponent(Type type) { return AddComponentInternal(type, true); }
+        public Component AddComponent(Type type) { return AddComponentInternal(type, true, false); }
 
-        Component AddComponentInternal(Type type, bool awake)
+        /// <param name="bind">The component is the prefab's own (a placeholder's GetComponent adds
+        /// it), so its fields are bound as the prefab's inspector set them.</param>
+        Component AddComponentInternal(Type type, bool awake, bool bind)
         {
             var c = (Component)Activator.CreateInstance(type, true);
             c.m_gameObject = this;
             components.Add(c);
             if (c is MonoBehaviour mb)
             {
-                if (placeholder) PlayerLoop.BindFields(mb);
+                if (bind) PlayerLoop.BindFields(mb);
                 if (awake && activeInHierarchy) PlayerLoop.Awake(mb);
             }
             return c;
@@ -143,7 +145,7 @@ namespace UnityEngine
             var found = components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
             // A placeholder stands for content we lack, so a missing concrete component is added.
             if (found == null && placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
-                found = AddComponent(type);
+                found = AddComponentInternal(type, true, true);
             return found;
         }
 

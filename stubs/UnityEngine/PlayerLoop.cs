@@ -104,19 +104,27 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// The children that a prefab's JSON view names under "colliders" carry a "Collision" trigger
-        /// collider, as in the prefab.
+        /// What a prefab holds beyond blank placeholders, from its JSON view: the "children" made
+        /// in order at their local x and y, the "colliders" ("" is the root) with a "Collision"
+        /// trigger each, and the "inactive" children switched off.
         /// </summary>
-        internal static void AddViewColliders(GameObject go)
+        internal static void ApplyView(GameObject go)
         {
             var json = go.prefabPath == null ? null : Resources.ReadText(go.prefabPath);
-            if (json == null || !JsonDocument.Parse(json).RootElement.TryGetProperty("colliders", out var paths)) return;
-            foreach (var path in paths.EnumerateArray())
-            {
-                var child = go.transform.Find(path.GetString()).gameObject;
-                child.tag = "Collision";
-                child.AddComponent<BoxCollider2D>().isTrigger = true;
-            }
+            if (json == null) return;
+            var view = JsonDocument.Parse(json).RootElement;
+            if (view.TryGetProperty("children", out var children))
+                foreach (var child in children.EnumerateObject())
+                    go.transform.Find(child.Name).localPosition = new Vector3(child.Value[0].GetSingle(), child.Value[1].GetSingle(), 0);
+            if (view.TryGetProperty("colliders", out var paths))
+                foreach (var path in paths.EnumerateArray())
+                {
+                    var child = path.GetString() == "" ? go : go.transform.Find(path.GetString()).gameObject;
+                    child.tag = "Collision";
+                    child.AddComponent<BoxCollider2D>().isTrigger = true;
+                }
+            if (view.TryGetProperty("inactive", out var inactive))
+                foreach (var path in inactive.EnumerateArray()) go.transform.Find(path.GetString()).gameObject.SetActive(false);
         }
 
         internal static void DestroyNow(Object o)
@@ -139,8 +147,8 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// One frame: Start, Update, OnGUI, coroutines, tweens, triggers, then the destroys of the
-        /// frame.
+        /// One frame: Start, Update, OnGUI, coroutines, tweens and triggers, then the destroys of
+        /// the frame.
         /// </summary>
         public static void Frame()
         {
@@ -160,9 +168,14 @@ namespace UnityEngine
             guiClick = null;
             foreach (var co in coroutines.ToArray()) co.Step();
             coroutines.RemoveAll(co => co.done);
-            try { DG.Tweening.DOTween.Step(FrameTime); }
-            catch (Exception e) { Debug.LogException(e); }
-            Triggers();
+            // Tweens and triggers run in four steps a frame, so that fast objects meet, as in
+            // Unity's physics steps, rather than pass through each other.
+            for (int step = 0; step < 4; step++)
+            {
+                try { DG.Tweening.DOTween.Step(FrameTime / 4); }
+                catch (Exception e) { Debug.LogException(e); }
+                Triggers();
+            }
             Input.keyDown = null;
             while (destroyQueue.Count > 0)
             {

@@ -45,12 +45,13 @@ public class Levels1Tests
     }
 
     [Fact]
-    public void L000013ThePendantGivenToTheOwnerWins()
+    public void L000013ThePendantTakenInTheBoastPoseAndGivenToTheOwnerWins()
     {
         Play.Enter<L000013>();
         const string L = "L000013(Clone)/";
-        // With no bubbles in the blank prefab, the first click makes the boast pose as a blank child.
-        Play.Click(L + "StageA/GongZiGe");
+        Play.Find("Canvas/MainUI(Clone)/RightBar/ItemPanel/B013001");
+        // The boast pose comes for a moment after the third bubble.
+        for (int i = 0; i < 400 && GameObject.Find(L + "StageA/GongZiGe/gongzigechuiniu") == null; i++) PlayerLoop.Frame();
         Play.Click(L + "StageA/GongZiGe/gongzigechuiniu");
         Play.Click("Canvas/RewardWindow(Clone)");
         Play.Click(L + "StageA/Door");

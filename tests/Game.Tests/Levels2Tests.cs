@@ -21,13 +21,20 @@ public class Levels2Tests
     }
 
     [Fact]
-    public void L000014TheMastersStoneHitsThePlayerFirst()
+    public void L000014TheFrogGivenAtTheDoorCallsTheMasterAwayFromHisStone()
     {
+        const string L = "L000014(Clone)/";
         Play.Enter<L000014>();
-        Play.Click("L000014(Clone)/shitou");
-        TakeAndDrag("B014005", "L000014(Clone)/Player");
+        Play.Click(L + "caodi");
+        Play.Click("Canvas/RewardWindow(Clone)");
+        Play.Click(L + "Door");
+        PlayerLoop.Wait(0.5f);
+        Play.DragItem("B014003", L + "Door/xiaoshidianzhongguancha");
+        Play.Click(L + "PingGuo");
+        TakeAndDrag("B014002", L + "Player");
         PlayerLoop.Wait(4);
-        AssertEnding("L000014", false, "1次飞镖，你都没有打到老夫，再去练几年吧！");
+        Assert.True(Play.Find(L + "ShiFu/shifuzhuantou").activeSelf);
+        AssertEnding("L000014", true, "不愧是我的小师弟，帮了我大忙那，蛤蛤没白送你！");
     }
 
     [Fact]

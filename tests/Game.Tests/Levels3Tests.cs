@@ -56,16 +56,39 @@ public class Levels3Tests
         AssertWon("L000022", "白飘飘，你这几年在江湖算是白混了，受死吧！");
     }
 
-    [Fact]
-    public void L000024TheFrogKeepsTheJuniorQuietAndTheJugMisses()
+    /// <summary>The frog quiets the junior from the right, and the jug thrown at him shows the wine.</summary>
+    static void WineShown(string L)
     {
-        const string L = "L000024(Clone)/";
         Play.Enter<L000024>();
         Pick(L + "Frog");
         PlayerLoop.Wait(4);
-        GameObject xsd = GameObject.Find(L + "Xsd_1") ?? Play.Find(L + "Xsd_2");
-        Assert.True(PlayerLoop.Drag(Play.Find(UI + "RightBar/ItemPanel/B024002"), xsd));
-        PlayerLoop.Wait(9);
+        Play.DragItem("B024002", L + "Xsd_2");
+        PlayerLoop.Wait(8);
+        Assert.True(Play.Find(L + "Jiu").activeSelf);
+    }
+
+    [Fact]
+    public void L000024TheWineKeepsTheSneezeAwayAndTheLastJugMisses()
+    {
+        const string L = "L000024(Clone)/";
+        WineShown(L);
+        Pick(L + "Jiu");
+        PlayerLoop.Wait(3);
+        Play.DragItem("B024003", L + "Player/cold");
+        PlayerLoop.Wait(20);
         AssertWon("L000024", "哈哈，我张有忌果然是一表人才，人中之龙啊，能够这么顺利的躲开师傅的暗器，连我都佩服我自己，老铁门赶紧双击一波6666啊。");
+    }
+
+    [Fact]
+    public void L000024SeatedWithoutWineThePlayerSneezesAndTheJugHitsHim()
+    {
+        const string L = "L000024(Clone)/";
+        WineShown(L);
+        PlayerLoop.Wait(3);
+        Pick(L + "Quite");
+        Play.DragItem("B024001", L + "Player/touting");
+        PlayerLoop.Wait(8);
+        Assert.Equal("唉，真倒霉，居然打喷嚏了，想不到我张有忌也会有身体不好的时候。人果然要服老呀！", Play.Find(Result + "/ResultLb").GetComponent<Text>().text);
+        Assert.False(((ChapterProxy)Facade.Instance.RetrieveProxy(ChapterProxy.P_NAME)).levelVODic["L000024"].isFinish);
     }
 }
