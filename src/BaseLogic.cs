@@ -138,10 +138,18 @@ public class BaseLogic : MonoBehaviour
         rewardWindow.onReward = (rewardVO, rewardItem) =>
         {
             Destroy(rewardItem);
-            BackpackProxy backpackProxy = Facade.Instance.RetrieveProxy(BackpackProxy.P_NAME) as BackpackProxy;
-            backpackProxy.AddItem(rewardVO);
-            Facade.Instance.SendNotification("ON_ADD_ITEM_N", rewardVO);
+            AddItemToBackpack(rewardVO);
         };
+    }
+
+    /// <summary>
+    /// Puts the item in the backpack and shows it in its slot.
+    /// </summary>
+    protected void AddItemToBackpack(ItemVO itemVO)
+    {
+        BackpackProxy backpackProxy = Facade.Instance.RetrieveProxy(BackpackProxy.P_NAME) as BackpackProxy;
+        backpackProxy.AddItem(itemVO);
+        Facade.Instance.SendNotification("ON_ADD_ITEM_N", itemVO);
     }
 
     /// <summary>

@@ -50,9 +50,7 @@ public class L000013 : BaseLogic
 	{
 		base.Init();
 		// The player comes in holding the old banknote.
-		ItemVO yinPiao = new ItemVO(levelData.allItemDic["B013001"], 1);
-		(PureMVC.Patterns.Facade.Instance.RetrieveProxy(BackpackProxy.P_NAME) as BackpackProxy).AddItem(yinPiao);
-		PureMVC.Patterns.Facade.Instance.SendNotification("ON_ADD_ITEM_N", yinPiao);
+		AddItemToBackpack(new ItemVO(levelData.allItemDic["B013001"], 1));
 		m_StageA = new StageA(base.gameObject);
 		m_StageB = new StageB(base.gameObject);
 		curStageName = "StageA";

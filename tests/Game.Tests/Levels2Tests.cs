@@ -1,6 +1,4 @@
-using PureMVC.Patterns;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 /// <summary>Levels L000014, L000016 and L000018 played from the chapter screen to an ending.</summary>
@@ -11,13 +9,6 @@ public class Levels2Tests
     {
         Play.Click("Canvas/RewardWindow(Clone)");
         Play.DragItem(itemId, onto);
-    }
-
-    static void AssertEnding(string id, bool won, string content)
-    {
-        Assert.Equal(content, Play.Find("Canvas/LevelResultWindow(Clone)/ResultLb").GetComponent<Text>().text);
-        var chapter = (ChapterProxy)Facade.Instance.RetrieveProxy(ChapterProxy.P_NAME);
-        Assert.Equal(won, chapter.levelVODic[id].isFinish);
     }
 
     [Fact]
@@ -34,7 +25,7 @@ public class Levels2Tests
         TakeAndDrag("B014002", L + "Player");
         PlayerLoop.Wait(4);
         Assert.True(Play.Find(L + "ShiFu/shifuzhuantou").activeSelf);
-        AssertEnding("L000014", true, "不愧是我的小师弟，帮了我大忙那，蛤蛤没白送你！");
+        Play.Ended("L000014", true, "不愧是我的小师弟，帮了我大忙那，蛤蛤没白送你！");
     }
 
     [Fact]
@@ -47,7 +38,7 @@ public class Levels2Tests
         PlayerLoop.Wait(15);
         Assert.True(Play.Find("L000016(Clone)/ShiFu/paicangying").activeSelf);
         Assert.Null(GameObject.Find("L000016(Clone)/cangying_3"));
-        AssertEnding("L000016", true, "有忌年纪轻轻，定力居然如此了得，真是后生可畏，能成大气呀！");
+        Play.Ended("L000016", true, "有忌年纪轻轻，定力居然如此了得，真是后生可畏，能成大气呀！");
     }
 
     [Fact]
@@ -58,6 +49,6 @@ public class Levels2Tests
         TakeAndDrag("B018001", "L000018(Clone)/XiaoEr");
         PlayerLoop.Wait(4.5f);
         Assert.Null(GameObject.Find("L000018(Clone)/ZhengChao"));
-        AssertEnding("L000018", true, "没有吃吃喝喝解决不了的事，如果有，就再来一顿。");
+        Play.Ended("L000018", true, "没有吃吃喝喝解决不了的事，如果有，就再来一顿。");
     }
 }

@@ -1,4 +1,3 @@
-using PureMVC.Patterns;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -88,7 +87,6 @@ public class Levels3Tests
         Pick(L + "Quite");
         Play.DragItem("B024001", L + "Player/touting");
         PlayerLoop.Wait(8);
-        Assert.Equal("唉，真倒霉，居然打喷嚏了，想不到我张有忌也会有身体不好的时候。人果然要服老呀！", Play.Find(Result + "/ResultLb").GetComponent<Text>().text);
-        Assert.False(((ChapterProxy)Facade.Instance.RetrieveProxy(ChapterProxy.P_NAME)).levelVODic["L000024"].isFinish);
+        Play.Ended("L000024", false, "唉，真倒霉，居然打喷嚏了，想不到我张有忌也会有身体不好的时候。人果然要服老呀！");
     }
 }

@@ -55,6 +55,13 @@ public static class Play
         Assert.True(((ChapterProxy)PureMVC.Patterns.Facade.Instance.RetrieveProxy(ChapterProxy.P_NAME)).levelVODic[id].isFinish);
     }
 
+    /// <summary>The result window shows the ending's text, and the level is finished only when won.</summary>
+    public static void Ended(string id, bool won, string content)
+    {
+        Assert.Equal(content, Find("Canvas/LevelResultWindow(Clone)/ResultLb").GetComponent<UnityEngine.UI.Text>().text);
+        Assert.Equal(won, ((ChapterProxy)PureMVC.Patterns.Facade.Instance.RetrieveProxy(ChapterProxy.P_NAME)).levelVODic[id].isFinish);
+    }
+
     /// <summary>Opens level T from the chapter screen, the levels before it finished.</summary>
     public static T Enter<T>() where T : BaseLogic
     {
