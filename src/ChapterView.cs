@@ -241,7 +241,7 @@ public class ChapterView : MonoBehaviour
             });
         }else if(showType==PageShowType.Static)
         {
-            scrollViewContent.GetComponent<RectTransform>().anchoredPosition = new Vector2(posX.x - 1500 * go, 0.5f);
+            scrollViewContent.GetComponent<RectTransform>().anchoredPosition = new Vector2(posX.x - 1500 * go, posX.y);
         }
         CurrentPage = CurrentPage + go;
         UpdateArrowBtn();
@@ -249,13 +249,14 @@ public class ChapterView : MonoBehaviour
     }
     private void UpdateArrowBtn()
     {
-        // The branches are exclusive: on the first page the right arrow's state is left unchanged,
-        // and on the last page the left arrow's state is left unchanged.
+        // Each branch sets both arrows, as a jump of several pages can come from either end.
         if (CurrentPage == 0)
         {
             PageMoveLeftBtn.gameObject.SetActive(false);
+            PageMoveRightBtn.gameObject.SetActive(LevelPageDict.Count > 1);
         }else if (CurrentPage == LevelPageDict.Count - 1)
         {
+            PageMoveLeftBtn.gameObject.SetActive(true);
             PageMoveRightBtn.gameObject.SetActive(false);
         }
         else

@@ -49,6 +49,14 @@ public class ChapterTests
         PlayerLoop.Wait(1);
         Assert.Equal(-1500, ((RectTransform)Play.Find(Content).transform).anchoredPosition.x);
         Assert.True(Active(View + "/Rbtn"));
+
+        // Back from the last page's level the screen opens on that page, and the left arrow turns back.
+        Play.Enter<L000024>();
+        Play.Click("Canvas/MainUI(Clone)/RightBar/SettingBtn");
+        Play.Click("Canvas/SettingWindow(Clone)/BackBtn");
+        PlayerLoop.Frame();
+        Assert.True(Play.Find(View + "/PagePoint/Point_3/On").activeSelf);
+        Assert.True(Active(View + "/LBtn"));
     }
 
     [Fact]
