@@ -168,10 +168,11 @@ public class MainUI : MonoBehaviour
 
 
     /// <summary>
-    /// Only the countdown handler is removed here; the resize subscription stays on GameManager.
+    /// Removes the countdown and resize handlers, which outlive this screen on the managers.
     /// </summary>
     void OnDestroy()
     {
+        GameManager.instance.onReSizeEvent -= GameManager_instance_onReSizeEvent;
         SDKManager.instance.onCountdownEvent -= SDKManager_instance_onCountdownEvent;
     }
 }
