@@ -101,7 +101,7 @@ public class ToolTipUnit : MonoBehaviour
             }
             else
             {
-                pos.x -= m_OffSet.x;
+                pos.x += m_OffSet.x;
                 pos.x -= Rect.sizeDelta.x / 2;
                 H = UITPPlaceH.RIGHT;
             }
@@ -110,7 +110,7 @@ public class ToolTipUnit : MonoBehaviour
             if (pos.y + Rect.sizeDelta.y > (DisplayManager.height - 100) / 2)
             {
                 pos.y -= m_OffSet.y;
-                pos.y -= Rect.sizeDelta.y;
+                pos.y -= Rect.sizeDelta.y / 2;
 
                 V = UITPPlaceV.TOP;
             }

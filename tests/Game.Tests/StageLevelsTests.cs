@@ -52,6 +52,12 @@ public class StageLevelsTests
         PlayerLoop.Wait(6.5f);
         Play.Click(A + "QingNian");
         Play.DragItem("B019004", A + "LaoRen");
+        // Near the right edge the farewell bubble grows leftward and still covers the group it tells of.
+        var group = Play.Find(A + "AllLeave").transform;
+        while (group.position.x < 7) PlayerLoop.Frame();
+        var bubble = ToolTip.Instance.AllToolTips["T019002"];
+        float x = GameLib.Util.MainCameraObjectWorldToScreenPoint(group.position).x;
+        Assert.InRange(x, bubble.transform.localPosition.x - bubble.Rect.sizeDelta.x / 2, bubble.transform.localPosition.x + bubble.Rect.sizeDelta.x / 2);
         PlayerLoop.Wait(8);
         Play.Won("L000019");
     }
