@@ -46,12 +46,12 @@ public class ChapterProxy : Proxy
                 guideLevelVO = levelVO;
             }
         }
-        // Orders by levelData.index ascending; the comparer never returns 0.
+        // Orders by levelData.index ascending.
         this.levelVOList.Sort((x, y) => {
             if (x.levelData.index > y.levelData.index)
                 return 1;
 
-            return -1;
+            return x.levelData.index < y.levelData.index ? -1 : 0;
         });
     }
     /// <summary>

@@ -30,13 +30,13 @@ public class ShopWindow : NormalWindow
 
         if (shopRechargeData.Count > 0)
         {
-            // Never returns 0, so equal sortIndex values land in no fixed order.
+            // Equal sortIndex values land in no fixed order.
             shopRechargeData.Sort((a, b) => {
                 if (a.sortIndex > b.sortIndex)
                 {
                     return 1;
                 }
-                return -1;
+                return a.sortIndex < b.sortIndex ? -1 : 0;
             });
 
             for (int i = 0; i < shopRechargeData.Count; i++)
