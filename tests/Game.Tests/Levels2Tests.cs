@@ -29,6 +29,27 @@ public class Levels2Tests
     }
 
     [Fact]
+    public void L000014NoWeaponIsTakenWhileTheMasterStrikesBack()
+    {
+        const string L = "L000014(Clone)/";
+        Play.Enter<L000014>();
+        // The master strikes back after two to five apples; the player may not throw meanwhile.
+        for (int i = 0; i < 360 && !ToolTip.Instance.AllToolTips.ContainsKey("T014004"); i++)
+        {
+            if (i % 60 == 0)
+            {
+                Play.Click(L + "PingGuo");
+                TakeAndDrag("B014002", L + "Player");
+            }
+            PlayerLoop.Frame();
+        }
+        Assert.Equal("年轻人，不尊老，老夫替天下武林教训你！", ToolTip.Instance.AllToolTips["T014004"].UIToolTipText.text);
+        Play.Click(L + "PingGuo");
+        TakeAndDrag("B014002", L + "Player");
+        Play.Find("Canvas/MainUI(Clone)/RightBar/ItemPanel/B014002");
+    }
+
+    [Fact]
     public void L000016TheWebTheSwatAndTheFrogLeaveThePlayerCalm()
     {
         Play.Enter<L000016>();
