@@ -156,7 +156,7 @@ public class L000016 : BaseLogic {
 		// tooltip.
 		if(m_IsEat == false){
 			Vector2 targetpos = (Vector2)m_QingWa.transform.position;
-			if(Vector2.Distance(v,targetpos) <= 2f){
+			if(m_QingWa.activeSelf && Vector2.Distance(v,targetpos) <= 2f){
 				
 				fly.StopMove ();
 				fly.gameObject.SetActive (false);

@@ -63,6 +63,17 @@ public class Levels2Tests
     }
 
     [Fact]
+    public void L000016TheFrogTakenIntoTheBackpackEatsNoFly()
+    {
+        Play.Enter<L000016>();
+        Play.Click("L000016(Clone)/QingWa");
+        Play.Click("Canvas/RewardWindow(Clone)");
+        PlayerLoop.Wait(30);
+        Assert.NotNull(GameObject.Find("L000016(Clone)/cangying_1"));
+        Assert.NotNull(GameObject.Find("L000016(Clone)/cangying_3"));
+    }
+
+    [Fact]
     public void L000018TheWalletHandedToTheWaiterFeedsEveryone()
     {
         Play.Enter<L000018>();
