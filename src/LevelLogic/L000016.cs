@@ -166,7 +166,7 @@ public class L000016 : BaseLogic {
 				StartCoroutine (DoQingWaEat());
 				m_IsEat = true;
 			}
-		} else {
+		} else if(Vector2.Distance(v,(Vector2)m_QingWa.transform.position) <= 2f){
 
 			ToolTip.Instance.ShowToolTip("T016001", UITPTYPE.TALK, "呱呱呱，眼前就是一堆食物，我也是吃不下了！",
 				new Vector3(m_QingWa.transform.position.x + 1.2f, m_QingWa.transform.position.y + 1.2f), 0, 1.5f);
