@@ -84,7 +84,7 @@ namespace LevelLogic
                     if (IsTransform)
                     {
                         //销毁已在缓存区的元素
-                        GameObject.Destroy(passer);
+                        GameObject.Destroy(passer.gameObject);
                     }
                     else
                     {
@@ -92,14 +92,14 @@ namespace LevelLogic
                         this.PasserList[0].transform.SetParent(this.PasserCache.transform);
                         this.PasserList[0].GetComponent<Passer>().Order = 0;
                         this.PasserList[0].GetComponent<Passer>().Pos = Vector3.zero;
+                    }
 
-                        this.PasserList.RemoveAt(0);
+                    this.PasserList.RemoveAt(0);
 
-                        for (int i = 0; i < this.PasserList.Count; i++)
-                        {
-                            this.PasserList[i].Pos = this.passerPosList[i];
-                            this.PasserList[i].Order = this.PasserList[i].Order + 1;
-                        }
+                    for (int i = 0; i < this.PasserList.Count; i++)
+                    {
+                        this.PasserList[i].Pos = this.passerPosList[i];
+                        this.PasserList[i].Order = this.PasserList[i].Order + 1;
                     }
                 }
             }
