@@ -90,18 +90,18 @@ public class L000017 : BaseLogic {
         ShowResultWindow(value, dialog);
     }
     public void SetHeShangData() {
-        // Color's constructor takes 0..1 floats, so 74 and 146 clamp to 1 and this renders as cyan
-        // (0,1,1); white entries are unaffected by the clamp.
-        HeShangData data_one = new HeShangData(2, new Color(0f, 74f, 146f, 255f), false, true, 1);
+        // Color's constructor takes 0..1 floats, so the dark blue robe's bytes (0, 74, 146) are
+        // divided by 255; the white entries clamp to 1.
+        HeShangData data_one = new HeShangData(2, new Color(0f, 74f / 255f, 146f / 255f, 1f), false, true, 1);
         HeShangDataDict.Add(m_StageB.HeShao_1, data_one);
 
-        HeShangData data_two = new HeShangData(5, new Color(0f, 74f, 146f, 255f), false, true, 1);
+        HeShangData data_two = new HeShangData(5, new Color(0f, 74f / 255f, 146f / 255f, 1f), false, true, 1);
         HeShangDataDict.Add(m_StageB.HeShao_2, data_two);
 
         HeShangData data_three = new HeShangData(5, new Color(255, 255, 255, 255), false, false, 1);
         HeShangDataDict.Add(m_StageB.HeShao_3, data_three);
 
-        HeShangData data_four = new HeShangData(3, new Color(0, 74f, 146f, 255f), false, false, 1);
+        HeShangData data_four = new HeShangData(3, new Color(0, 74f / 255f, 146f / 255f, 1f), false, false, 1);
         HeShangDataDict.Add(m_StageB.HeShao_4, data_four);
 
         // Only this entry has IsBad true and is the only one using HeiYingIndex 2; DoFindXiaoTou
@@ -112,7 +112,7 @@ public class L000017 : BaseLogic {
         HeShangData data_six = new HeShangData(2, new Color(255, 255, 255, 255), false, false, 1);
         HeShangDataDict.Add(m_StageB.HeShao_6, data_six);
 
-        HeShangData data_seven = new HeShangData(4, new Color(0f, 74f, 146f, 255f), false, true, 1);
+        HeShangData data_seven = new HeShangData(4, new Color(0f, 74f / 255f, 146f / 255f, 1f), false, true, 1);
         HeShangDataDict.Add(m_StageB.HeShao_7, data_seven);
     }
     public void StageAHeShaoQiPao() {
@@ -127,6 +127,7 @@ public class L000017 : BaseLogic {
                 yield return new WaitForSeconds(4);
                 // Only hides the bubble if nothing else hid it during the four-second wait.
                 if (m_StageA.QiPao.activeInHierarchy == true) m_StageA.QiPao.SetActive(false);
+                yield return new WaitForSeconds(4);
             }
             else {
                 // Waits one frame while the bubble is already shown, so the loop never spins
@@ -240,7 +241,7 @@ public class L000017 : BaseLogic {
                 bool isXT = HeShangDataDict[XTGo].IsBad;
                 yield return new WaitForSeconds(0.2f);
                 // isGetJiaBook makes the book reward happen once; a second accusation of the thief
-                // afterwards fails the level through the else branch.
+                // afterwards does nothing, and only an innocent monk fails the level.
                 if (isXT&&isGetJiaBook==false) {
                     SoundManager.instance.PlaySound("sfx/Sound/L000017/胜利音效", false);
                     // Hands the player item B017005 as if it had been clicked in the scene.
@@ -251,7 +252,7 @@ public class L000017 : BaseLogic {
 					ToolTip.Instance.ShowToolTip("T017001",UITPTYPE.TALK,XTGo,"少侠，经书还你了，给老方丈，他肯定会奖励你！",0f,3f);
 					StartCoroutine(DoShowArrow(m_StageB.Entrance));
                 }
-                else {
+                else if (!isXT) {
                     LevelFinish(false, "出家人不打诳语，施主的眼力真不行啊，我是一个好人啊，我的脸上写满了正义与真诚！");
                 }
             }
