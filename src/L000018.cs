@@ -209,6 +209,8 @@ public class L000018 : BaseLogic
         {
             SoundManager.instance.PlaySound("sfx/Sound/L000018/扔了一大袋子钱");
             StartCoroutine(QingKe());
+            // The treat ends the quarrel, so no brawl starts while the win plays out.
+            m_IsFight = true;
             // Returning true marks the drop as used. Any other drop returns false.
             returnTrue = true;
         }
@@ -373,13 +375,13 @@ public class L000018 : BaseLogic
             // m_TotalTime (20) takes 40 real seconds untouched; after two pokes (0.9) it takes
             // about 22.
             m_CurTime += deltaTime * m_TimeSpeed;
-            // The animator speed follows the scaled clock itself and is capped at 10, so the
-            // quarrel keeps speeding up. The 0.2 initial value and the 0.5 set in Start are
+            // Until a brawl starts, the animator speed follows the scaled clock itself and is
+            // capped at 10, so the quarrel keeps speeding up. The 0.2 initial value and the 0.5 set in Start are
             // overwritten on the first INIT frame.
             m_ZhengChaoSpeed = m_CurTime;
             if (m_ZhengChaoSpeed >= 10)
                 m_ZhengChaoSpeed = 10;
-            UpdateZhengChaoSuDu(m_ZhengChaoSpeed);
+            if (!m_IsFight) UpdateZhengChaoSuDu(m_ZhengChaoSpeed);
 
             if (!m_IsFight)
             {
