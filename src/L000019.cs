@@ -94,13 +94,14 @@ public class L000019 : BaseLogic
         yield return null;
         var qingNianMissQiPao = m_StageA.QingNian.transform.Find("qipao");
 
-        // This loop runs for as long as m_IsMissing stays true. Each pass shows the bubble and
-        // waits 4 seconds.
+        // This loop runs for as long as m_IsMissing stays true. Each pass shows the bubble for 4
+        // seconds and hides it for 4.
         while (m_IsMissing)
         {
             qingNianMissQiPao.gameObject.SetActive(true);
             yield return new WaitForSeconds(4f);
             qingNianMissQiPao.gameObject.SetActive(false);
+            yield return new WaitForSeconds(4f);
         }
 
     }

@@ -104,6 +104,7 @@ public class L000021 : BaseLogic
                     _StageA.QiPao.gameObject.SetActive(true);
                     yield return new WaitForSeconds(4f);
                     _StageA.QiPao.gameObject.SetActive(false);
+                    yield return new WaitForSeconds(4f);
                 }
                 else yield return null;    // waits a frame while the bubble is shown, so the loop never spins
             }  
