@@ -410,9 +410,9 @@ public class L000022 : BaseLogic
             attack = moTouAttack;
         if (ms == 4 && ps == 3)
             attack = motouBiSha;
-        if (ms == 4 && ps == 5)
+        if (ms == 5 && ps == 4)
             attack = 0f;
-        if (ms == 3 && ps == 4)
+        if (ms == 3 && ps == 5)
             attack = (moTouAttack * 0.5f);
 
         if (vsBar.LHpData.hp <= 0)
@@ -443,11 +443,11 @@ public class L000022 : BaseLogic
         yield return new WaitForSeconds(0.2f);
         if (ps == 4 && ms == 3)
             attack = playerBiSha;
-        if (ps == 4 && ms == 5)
+        if (ps == 5 && ms == 4)
             attack = 0f;
-        // Example: a plain strike against bisha halves 20 to 10, and bisha against a plain strike
+        // Example: a plain strike against a block halves 20 to 10, and bisha against a plain strike
         // deals playerBiSha, also 10. A block against bisha deals 0.
-        if (ps == 3 && ms == 4)
+        if (ps == 3 && ms == 5)
             attack = (playerAttack * 0.5f);
         vsBar.RHpData.hp -= attack;
         if (vsBar.RHpData.hp <= 0)

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -7,6 +8,7 @@ public class Levels3Tests
 {
     const string UI = "Canvas/MainUI(Clone)/";
     const string Result = "Canvas/LevelResultWindow(Clone)";
+    static readonly string[] Basic = { "cijian", "pijian", "liaojian" };
 
     /// <summary>Clicks the skill until the skill bar goes.</summary>
     static void Fight(string skill)
@@ -16,6 +18,28 @@ public class Levels3Tests
             Play.Click(UI + "SkillBar(Clone)/" + skill);
             PlayerLoop.Wait(1);
         }
+    }
+
+    /// <summary>
+    /// Enters level T and plays the skill, both sides at full rage, until the enemy answers with one
+    /// of the moves; returns the HP that round took from the player and from the enemy.
+    /// </summary>
+    static (float, float) Duel<T>(string skill, params string[] moves) where T : BaseLogic
+    {
+        Play.Enter<T>();
+        var bar = Play.Find(UI + "VSBar(Clone)").GetComponent<VSBar>();
+        for (int i = 0; i < 40; i++)
+        {
+            float player = bar.LHpData.hp, enemy = bar.RHpData.hp;
+            bar.LNqData.nq = bar.RNqData.nq = 5;
+            Play.Click(UI + "SkillBar(Clone)/" + skill);
+            PlayerLoop.Wait(0.3f);
+            bool answered = moves.Any(m => GameObject.Find(typeof(T).Name + "(Clone)/BaiPiaoPiao/dmw_" + m) != null);
+            PlayerLoop.Wait(0.7f);
+            if (answered) return (player - bar.LHpData.hp, enemy - bar.RHpData.hp);
+        }
+        Assert.Fail("the enemy never answered " + skill + " with " + string.Join(" or ", moves));
+        return default;
     }
 
     static void Pick(string path)
@@ -38,6 +62,16 @@ public class Levels3Tests
         Assert.Equal("50/100", Play.Find(UI + "VSBar(Clone)/RBar/HpLb").GetComponent<Text>().text);
         PlayerLoop.Wait(2.5f);
         AssertWon("L000020", "了不得，了不得，居然还有这种操作，吃瓜群众抢人头啊！");
+    }
+
+    /// <summary>A block beats bisha for no damage, and a basic move beats a block for half.</summary>
+    [Fact]
+    public void L000022BlocksAndBishaDealTheirDamage()
+    {
+        Assert.Equal((0f, 0f), Duel<L000022>("gedang", "bisha"));
+        Assert.Equal((0f, 0f), Duel<L000022>("bisha", "gedang"));
+        Assert.Equal((0f, 10f), Duel<L000022>("cijian", "gedang"));
+        Assert.Equal((0.5f, 0f), Duel<L000022>("gedang", Basic));
     }
 
     [Fact]
