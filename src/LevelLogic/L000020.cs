@@ -189,8 +189,8 @@ public class L000020 : BaseLogic
         vsBar.LHpData.hp -= m_StoneAttack;
         vsBar.UpdateLBarHpView();
         // The m_isPlayerLose guard keeps this path from calling LevelFinish a second time if the
-        // duel has already been lost.
-        if (vsBar.LHpData.hp <= 0 && m_isPlayerLose == false)
+        // duel has already been lost, and m_moTouInjured keeps it out once the win has started.
+        if (vsBar.LHpData.hp <= 0 && m_isPlayerLose == false && m_moTouInjured == false)
         {
             m_Player.transform.Find("zhujiao").gameObject.SetActive(false);
             m_Player.transform.Find("Player_lose").gameObject.SetActive(true);
@@ -380,8 +380,8 @@ public class L000020 : BaseLogic
     }
 
     /// <summary>
-    /// The player's damage taken. It is halved when the player's bisha loses to a basic move, and
-    /// it is 0 when a block loses to the villain's bisha. Reaching 50 HP or below sets
+    /// The player's damage taken. It is halved when the player's block loses to a basic move, and
+    /// it is 0 when the player's bisha loses to the villain's block. Reaching 50 HP or below sets
     /// m_playerInjured. HP is clamped at 0, and PlayerLose starts only once.
     /// </summary>
     IEnumerator PlayerLossHp(int ps,int ms)
@@ -393,17 +393,17 @@ public class L000020 : BaseLogic
             attack = moTouAttack;
         }
 
-        if (ms==4 && ps==3)
+        if (ms==4 && ps<3)
         {
             attack = motouBiSha;
         }
 
-        if (ms==4 && ps==5)
+        if (ms==5 && ps==4)
         {
             attack = 0;
         }
 
-        if (ms==3 && ps == 4)
+        if (ms<3 && ps == 5)
         {
             attack = moTouAttack * 0.5f;
         }
@@ -440,17 +440,17 @@ public class L000020 : BaseLogic
         float attack = playerAttack;
       
 
-        if (ps == 4 && ms==3)
+        if (ps == 4 && ms<3)
         {
             attack = playerBiSha;
         }
 
-        if (ps==4 && ms==5)
+        if (ps==5 && ms==4)
         {
             attack = 0;
         }
 
-        if (ps == 3 && ms == 4)
+        if (ps < 3 && ms == 5)
         {
             attack = playerAttack * 0.5f;
         }

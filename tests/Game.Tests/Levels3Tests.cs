@@ -60,8 +60,27 @@ public class Levels3Tests
         Play.Enter<L000020>();
         Fight("cijian");
         Assert.Equal("50/100", Play.Find(UI + "VSBar(Clone)/RBar/HpLb").GetComponent<Text>().text);
-        PlayerLoop.Wait(2.5f);
+        // A stone thrown once the win has started takes the player's last HP, but opens no loss.
+        Play.Click("L000020(Clone)/lurenxiaohuo");
+        PlayerLoop.Wait(3);
+        Assert.Equal("0/100", Play.Find(UI + "VSBar(Clone)/LBar/HpLb").GetComponent<Text>().text);
+        Assert.Single(Play.Find("Canvas").transform.Cast<Transform>(), t => t.name == "LevelResultWindow(Clone)");
         AssertWon("L000020", "了不得，了不得，居然还有这种操作，吃瓜群众抢人头啊！");
+    }
+
+    /// <summary>
+    /// Bisha beats a basic move for the bisha damage, a block beats bisha for none, and a basic move
+    /// beats a block for half.
+    /// </summary>
+    [Fact]
+    public void L000020SpecialsAndBlocksDealTheirDamage()
+    {
+        Assert.Equal((0f, 10f), Duel<L000020>("bisha", Basic));
+        Assert.Equal((15f, 0f), Duel<L000020>("cijian", "bisha"));
+        Assert.Equal((0f, 0f), Duel<L000020>("gedang", "bisha"));
+        Assert.Equal((0f, 0f), Duel<L000020>("bisha", "gedang"));
+        Assert.Equal((0f, 2.5f), Duel<L000020>("cijian", "gedang"));
+        Assert.Equal((5f, 0f), Duel<L000020>("gedang", Basic));
     }
 
     /// <summary>A block beats bisha for no damage, and a basic move beats a block for half.</summary>
