@@ -135,41 +135,41 @@ public class L000013 : BaseLogic
 	/// </summary>
 	private void InitRowPosData()
 	{
-		int num = 0;
-		while (num < m_StageA.RowA.Max - 2)
+		int i = 0;
+		while (i < m_StageA.RowA.Max - 2)
 		{
 			m_StageA.RowA.JoinTheLine(RamdomGetPasser("rowA"));
-			num++;
+			i++;
 		}
-		int num2 = 0;
-		while (num2 < m_StageA.RowB.Max - 2)
+		int j = 0;
+		while (j < m_StageA.RowB.Max - 2)
 		{
 			m_StageA.RowB.JoinTheLine(RamdomGetPasser("rowB"));
-			num2++;
+			j++;
 		}
 	}
 
 	/// <summary>
-	/// Returns null when the cache for that row has no Passer children, or when str is neither
+	/// Returns null when the cache for that row has no Passer children, or when row is neither
 	/// "rowA" nor "rowB".
 	/// </summary>
-	public Passer RamdomGetPasser(string str)
+	public Passer RamdomGetPasser(string row)
 	{
 		Passer result = null;
-		if (str == "rowA")
+		if (row == "rowA")
 		{
-			Passer[] componentsInChildren = m_StageA.CaChePasserA.GetComponentsInChildren<Passer>();
-			if (componentsInChildren.Length > 0)
+			Passer[] passers = m_StageA.CaChePasserA.GetComponentsInChildren<Passer>();
+			if (passers.Length > 0)
 			{
-				result = m_StageA.CaChePasserA.GetComponentsInChildren<Passer>()[UnityEngine.Random.Range(0, componentsInChildren.Length)];
+				result = m_StageA.CaChePasserA.GetComponentsInChildren<Passer>()[UnityEngine.Random.Range(0, passers.Length)];
 			}
 		}
-		else if (str == "rowB")
+		else if (row == "rowB")
 		{
-			Passer[] componentsInChildren2 = m_StageA.CaChePasserB.GetComponentsInChildren<Passer>();
-			if (componentsInChildren2.Length > 0)
+			Passer[] passers = m_StageA.CaChePasserB.GetComponentsInChildren<Passer>();
+			if (passers.Length > 0)
 			{
-				result = m_StageA.CaChePasserB.GetComponentsInChildren<Passer>()[UnityEngine.Random.Range(0, componentsInChildren2.Length)];
+				result = m_StageA.CaChePasserB.GetComponentsInChildren<Passer>()[UnityEngine.Random.Range(0, passers.Length)];
 			}
 		}
 		return result;
@@ -275,10 +275,10 @@ public class L000013 : BaseLogic
 		return result;
 	}
 
-	private IEnumerator DoHuoJiJiaoHao(GameObject zhanggui, string content)
+	private IEnumerator DoHuoJiJiaoHao(GameObject huoJi, string content)
 	{
 		yield return new WaitForSeconds(1f);
-		ToolTip.Instance.ShowToolTip("T013001", UITPTYPE.TALK, zhanggui, content, 0f, 1.5f);
+		ToolTip.Instance.ShowToolTip("T013001", UITPTYPE.TALK, huoJi, content, 0f, 1.5f);
 	}
 
 	/// <summary>
