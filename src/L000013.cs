@@ -34,7 +34,7 @@ public class L000013 : BaseLogic
 
 	private float m_daXinTime;
 
-	private bool m_isGongZiHight;
+	private bool m_isGongZiHigh;
 
 	private int m_curXiaoXin;
 
@@ -42,7 +42,7 @@ public class L000013 : BaseLogic
 
 	private bool m_isStopGongZiGeTalk;
 
-	private Coroutine m_GongZiHightCoroutine;
+	private Coroutine m_GongZiHighCoroutine;
 
 	public LineChoiceBar LineChoiceBar;
 
@@ -406,7 +406,7 @@ public class L000013 : BaseLogic
 	/// </summary>
 	public void GongZiGeTalk()
 	{
-		if (!m_isGongZiHight)
+		if (!m_isGongZiHigh)
 		{
 			m_StageA.GongZiGe.transform.Find("gongzige").gameObject.SetActive(value: true);
 			m_StageA.GongZiGe.transform.Find("fndgzg").gameObject.SetActive(value: false);
@@ -415,8 +415,8 @@ public class L000013 : BaseLogic
 			m_curXiaoXin++;
 			if (m_curXiaoXin == 3)
 			{
-				m_isGongZiHight = true;
-				m_GongZiHightCoroutine = StartCoroutine(GongZiGeHigh());
+				m_isGongZiHigh = true;
+				m_GongZiHighCoroutine = StartCoroutine(GongZiGeHigh());
 				m_curXiaoXin = 0;
 			}
 		}
@@ -444,7 +444,7 @@ public class L000013 : BaseLogic
 		yield return new WaitForSeconds(0.3f);
 		m_StageA.GongZiGeQiPao_1.SetActive(value: true);
 		m_StageA.GongZiGe.transform.Find("gongzige").gameObject.SetActive(value: true);
-		m_isGongZiHight = false;
+		m_isGongZiHigh = false;
 	}
 
 	/// <summary>
@@ -457,10 +457,10 @@ public class L000013 : BaseLogic
 		if (!m_isStopGongZiGeTalk)
 		{
 			m_isStopGongZiGeTalk = true;
-			m_isGongZiHight = false;
-			if (m_GongZiHightCoroutine != null)
+			m_isGongZiHigh = false;
+			if (m_GongZiHighCoroutine != null)
 			{
-				StopCoroutine(m_GongZiHightCoroutine);
+				StopCoroutine(m_GongZiHighCoroutine);
 			}
 			m_clickNum++;
 			StartCoroutine(DoStopGongZiGeTalk());
@@ -599,7 +599,7 @@ public class L000013 : BaseLogic
 		}
 		// A new boast bubble comes every 3 seconds. None comes while the player's interruption is
 		// being handled or while the bragging sequence is running.
-		if (m_xiaoXinTime >= 3f && !m_isStopGongZiGeTalk && !m_isGongZiHight)
+		if (m_xiaoXinTime >= 3f && !m_isStopGongZiGeTalk && !m_isGongZiHigh)
 		{
 			m_xiaoXinTime = 0f;
 			GongZiGeTalk();
