@@ -574,15 +574,15 @@ public class L000013 : BaseLogic
 	/// </summary>
 	private void Update()
 	{
-		if (base.levelState != 0 || !(m_curStageName == "StageA"))
+		if (base.levelState != LevelState.INGAME || !(m_curStageName == "StageA"))
 		{
 			return;
 		}
 		float deltaTime = Time.deltaTime;
-		m_rowAtime += deltaTime * (float)m_timeSpeed;
-		m_rowBtime += deltaTime * (float)m_timeSpeed;
-		m_xiaoXinTime += deltaTime * (float)m_timeSpeed;
-		m_daXinTime += deltaTime * (float)m_timeSpeed;
+		m_rowAtime += deltaTime * m_timeSpeed;
+		m_rowBtime += deltaTime * m_timeSpeed;
+		m_xiaoXinTime += deltaTime * m_timeSpeed;
+		m_daXinTime += deltaTime * m_timeSpeed;
 		// A row advances at most once every 3 seconds. While the row is paused its timer keeps
 		// growing, so it advances on the first frame after the pause is lifted.
 		if (m_rowAtime >= 3f && !m_isRowAPause)
