@@ -88,22 +88,22 @@ namespace L000013Stage
 			// level.
 			for (int i = 0; i < CaChePasserA.transform.childCount; i++)
 			{
-				GameObject gameObject = l000013.CreateTriggerObject(name + "/CaChePasserA/" + CaChePasserA.transform.GetChild(i).gameObject.name, isDrag: true);
-				gameObject.AddComponent<Passer>();
-				gameObject.AddComponent<BoxCollider2D>();
-				if (gameObject.name == "dama")
+				GameObject passerGo = l000013.CreateTriggerObject(name + "/CaChePasserA/" + CaChePasserA.transform.GetChild(i).gameObject.name, isDrag: true);
+				passerGo.AddComponent<Passer>();
+				passerGo.AddComponent<BoxCollider2D>();
+				if (passerGo.name == "dama")
 				{
-					gameObject.GetComponent<Passer>().IsDaMa = true;
+					passerGo.GetComponent<Passer>().IsDaMa = true;
 				}
 			}
 			for (int j = 0; j < CaChePasserB.transform.childCount; j++)
 			{
-				GameObject gameObject2 = l000013.CreateTriggerObject(name + "/CaChePasserB/" + CaChePasserB.transform.GetChild(j).gameObject.name, isDrag: true);
-				gameObject2.AddComponent<Passer>();
-				gameObject2.AddComponent<BoxCollider2D>();
-				if (gameObject2.name == "dama")
+				GameObject passerGo = l000013.CreateTriggerObject(name + "/CaChePasserB/" + CaChePasserB.transform.GetChild(j).gameObject.name, isDrag: true);
+				passerGo.AddComponent<Passer>();
+				passerGo.AddComponent<BoxCollider2D>();
+				if (passerGo.name == "dama")
 				{
-					gameObject2.GetComponent<Passer>().IsDaMa = true;
+					passerGo.GetComponent<Passer>().IsDaMa = true;
 				}
 			}
 			// Max must equal the length of passerPosList. RowA has 6 slots and RowB has 4.
