@@ -207,7 +207,7 @@ public class L000014 : BaseLogic
 
     private void onShiFuAnQiEvent(GameObject e, Collider2D other)
     {
-        if ((int)this.levelState == 0)
+        if (this.levelState == LevelState.INGAME)
         {
             if (other.name == m_PlayerAnQi.name)
             {
@@ -229,7 +229,7 @@ public class L000014 : BaseLogic
 
     private void onPlayerAnQiEvent(GameObject e, Collider2D other)
     {
-        if((int)this.levelState == 0)
+        if(this.levelState == LevelState.INGAME)
         {
             if(other.name == m_ShiFuAnQi.name)
             {
