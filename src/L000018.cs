@@ -202,7 +202,7 @@ public class L000018 : BaseLogic
 
     public override bool OnItemDragEnded(List<GameObject> colliderList, GameObject dragTarget)
     {
-        bool returnTrue = false;
+        bool isConsume = false;
         // The dragged object must carry a UIDragItem, otherwise GetComponent returns null and this
         // line throws.
         if (colliderList.Contains(m_XiaoEr) && dragTarget.GetComponent<UIDragItem>().itemVO.itemId == "B018001")
@@ -212,9 +212,9 @@ public class L000018 : BaseLogic
             // The treat ends the quarrel, so no brawl starts while the win plays out.
             m_IsFight = true;
             // Returning true marks the drop as used. Any other drop returns false.
-            returnTrue = true;
+            isConsume = true;
         }
-        return returnTrue;
+        return isConsume;
     }
 
     /// <summary>
@@ -339,22 +339,22 @@ public class L000018 : BaseLogic
         });
     }
 
-    void ChenTuMoveCallBack(int number)
+    void ChenTuMoveCallBack(int waypointIndex)
     {
         // Index 1 knocks the player down and hides the wallet. Index 2 shows him spitting blood.
         // Index 5, the last waypoint, loses the level.
-        if (number == 1)
+        if (waypointIndex == 1)
         {
             m_Player.transform.Find("zhujiao").gameObject.SetActive(false);
             m_Player.transform.Find("wallet").gameObject.SetActive(false);
             m_Player.transform.Find("zhujiao_2").gameObject.SetActive(true);
         }
-        else if (number == 2)
+        else if (waypointIndex == 2)
         {
             m_Player.transform.Find("zhujiao_2").gameObject.SetActive(false);
             m_Player.transform.Find("zhujiao_tuxue").gameObject.SetActive(true);
         }
-        else if (number == 5)
+        else if (waypointIndex == 5)
         {
             LevelFinish(false, "在一旁围观的吃瓜群众：张有忌，莫名奇妙的陷入了这场乱斗之中，身中数拳，口吐鲜血。");
         }
