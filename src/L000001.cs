@@ -182,7 +182,7 @@ public class L000001 : BaseLogic {
 
         // The face turns redder with each flame: after 9 flames rate is 1 and the colour is (1,
         // 0.5, 0.5); later flames push green and blue lower still.
-        float rate = (float)m_curFire / 9f;
+        float rate = m_curFire / 9f;
         m_Player.transform.Find("face").GetComponent<SpriteRenderer>().color = new Color(1, 1 - rate / 2, 1 - rate /2, 1);
         m_curFire++;
     }
