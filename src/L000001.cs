@@ -22,7 +22,7 @@ public class L000001 : BaseLogic {
     private GameObject Zuo;
     private GameObject ShuZhi;
 
-    private float m_time;
+    private float m_fireTime;
     private float m_curTime;
     /// <summary>
     /// 88 s of scaled time, not real time: m_timeSpeed multiplies the clock, so at speed 2 the
@@ -157,11 +157,11 @@ public class L000001 : BaseLogic {
                 SoundManager.instance.PlayDelayedSound("sfx/Sound/L000001/走火入魔声效", false,1f);
                 LevelFinish(false, "张有忌还是没能依靠功法压制住内热，走火入魔了，年轻人果然是阳火旺盛啊。", 2f);
             } else {
-                m_time += Time.deltaTime* m_timeSpeed;
+                m_fireTime += Time.deltaTime* m_timeSpeed;
                 // Strictly this is 8 s of scaled time: at speed 2 a flame appears every 4 real
                 // seconds.
-                if (m_time >= 8f) {//真实时间8秒
-                    m_time = 0;
+                if (m_fireTime >= 8f) {//真实时间8秒
+                    m_fireTime = 0;
                     AddFire();
                 }
             }
@@ -196,7 +196,7 @@ public class L000001 : BaseLogic {
             Destroy(g);
         }
         m_curTime = 0;
-        m_time = 0;
+        m_fireTime = 0;
         m_curFire = 0;
         // The reset keeps the book's bonus: speed 2 with the book, 1 without it, so any extra
         // speed from tapping the player is lost.
