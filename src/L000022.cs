@@ -27,7 +27,7 @@ public class L000022 : BaseLogic
     private bool m_moTouInjured = false;
     private bool m_IsHadHuXinJing = false;
     private bool m_IsGetHuXinJing = false;
-    private int m_ChoseNum = 0;
+    private int m_HoveredChoice = 0;
     private bool m_IsOnClickChoiseBtn = false;
     private bool m_IsQiuRao = true;
 
@@ -76,7 +76,7 @@ public class L000022 : BaseLogic
         GameObject choiceBarItem = GameManager.instance.Instantiate(Resources.Load<GameObject>("UI/Level/MainUI/ChoiceBar"), m_mainUI.transform);
         choiceBar = choiceBarItem.GetComponent<ChoiceBar>();
         choiceBarItem.transform.localPosition = new Vector3(0, -(DisplayManager.cy - skillBar.sizeHeight * 0.5f - m_mainUI.bottomBar.GetComponent<RectTransform>().sizeDelta.y));
-        choiceBar.onClickHandler = OnChoiceChoice;
+        choiceBar.onClickHandler = OnChoiceClick;
         choiceBar.onEnterHandler = OnChoiceEnter;
         choiceBar.onExitHandler = OnChoiceExit;
         // The choice bar stays hidden until the enemy's HP falls to 5 or less.
@@ -85,11 +85,11 @@ public class L000022 : BaseLogic
 
     private void OnChoiceEnter(GameObject go)
     {
-        // m_ChoseNum stops the bubbles from being shown again while the pointer stays on a button.
+        // m_HoveredChoice stops the bubbles from being shown again while the pointer stays on a button.
         // OnChoiceExit resets it. Each branch hides the opposing pair of bubbles first.
-        if (go.name.Equals("JiBi") && m_ChoseNum == 0)
+        if (go.name.Equals("JiBi") && m_HoveredChoice == 0)
         {
-            m_ChoseNum = 1;
+            m_HoveredChoice = 1;
             m_Luren.GetComponent<Animator>().SetBool("Quite", false);
             ToolTip.Instance.DisplayOneUnit("T022003");
             ToolTip.Instance.DisplayOneUnit("T022004");
@@ -97,9 +97,9 @@ public class L000022 : BaseLogic
             ToolTip.Instance.ShowToolTip("T022002", UITPTYPE.TALK, m_JunXiaoPang, "要不然放了他吧，他干这行也不容易", 0f, 2f);
         }
 
-        if (go.name.Equals("FangGuo") && m_ChoseNum == 0)
+        if (go.name.Equals("FangGuo") && m_HoveredChoice == 0)
         {
-            m_ChoseNum = 2;
+            m_HoveredChoice = 2;
             m_Luren.GetComponent<Animator>().SetBool("Quite", false);
             ToolTip.Instance.DisplayOneUnit("T022001");
             ToolTip.Instance.DisplayOneUnit("T022002");
@@ -112,7 +112,7 @@ public class L000022 : BaseLogic
     private void OnChoiceExit(GameObject go)
     {
         // Leaving either button resets the state, so the next hover can show its bubbles.
-        m_ChoseNum = 0;
+        m_HoveredChoice = 0;
         m_Luren.GetComponent<Animator>().SetBool("Quite", true);
     }
 
@@ -149,7 +149,7 @@ public class L000022 : BaseLogic
     /// <summary>
     /// 游戏终章
     /// </summary>
-    private void OnChoiceChoice(GameObject go)
+    private void OnChoiceClick(GameObject go)
     {
         // This ends the begging loop in WhichPlayerChoice no matter which button was pressed.
         m_IsQiuRao = false;
@@ -474,7 +474,7 @@ public class L000022 : BaseLogic
         m_BaiPiaoPiao.transform.Find("damowang").gameObject.SetActive(false);
         yield return new WaitForSeconds(0.2f);
         choiceBar.gameObject.SetActive(true);
-        // m_IsQiuRao is only cleared by OnChoiceChoice. The begging loop checks it once every 2
+        // m_IsQiuRao is only cleared by OnChoiceClick. The begging loop checks it once every 2
         // seconds, so the last cycle may still run after a choice is made.
         while (m_IsQiuRao)
         {
