@@ -487,10 +487,10 @@ public class L000022 : BaseLogic
         }
     }
 
-    private IEnumerator PlayerNQChange(bool use, int skillid = 0)
+    private IEnumerator PlayerNQChange(bool gain, int skillid = 0)
     {
         yield return new WaitForSeconds(0.2f);
-        if (use)
+        if (gain)
         {
             vsBar.LNqData.nq += 1;
         }
@@ -512,10 +512,10 @@ public class L000022 : BaseLogic
         vsBar.UpdateLBarNqView();
     }
 
-    private IEnumerator MoTouNQChangge(bool use, int skillid = 0)
+    private IEnumerator MoTouNQChangge(bool gain, int skillid = 0)
     {
         yield return new WaitForSeconds(0.2f);
-        if (use)
+        if (gain)
         {
             vsBar.RNqData.nq += 1;
         }
@@ -561,10 +561,10 @@ public class L000022 : BaseLogic
         return re;
     }
 
-    private string IntToSkillZhName(int str)
+    private string IntToSkillZhName(int skill)
     {
         string re = "";
-        switch (str)
+        switch (skill)
         {
             case 0:
                 re = "刺剑";
@@ -584,10 +584,10 @@ public class L000022 : BaseLogic
         }
         return re;
     }
-    private string IntToSkillName(int str)
+    private string IntToSkillName(int skill)
     {
         string re = "";
-        switch (str)
+        switch (skill)
         {
             case 0:
                 re = "cijian";
