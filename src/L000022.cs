@@ -283,12 +283,10 @@ public class L000022 : BaseLogic
     /// </summary>
     private int MoTouRandomSkill()
     {
-        List<string> newSkillList;
         // The list is rebuilt on every call, so "gedang" and "bisha" are only present when added
         // below. The enemy picks evenly among 3, 4 or 5 moves: block needs 1 rage and bisha needs
         // 3.
-        List<string> skillList = new List<string>() { "cijian", "pijian", "liaojian" };
-        newSkillList = skillList;
+        List<string> newSkillList = new List<string>() { "cijian", "pijian", "liaojian" };
         if (vsBar.RNqData.nq >= 1)
         {
             newSkillList.Add("gedang");
@@ -309,8 +307,7 @@ public class L000022 : BaseLogic
 
         // Random.Range with an int upper bound excludes the upper bound, so every index is valid.
         string skillName = newSkillList[Random.Range(0, newSkillList.Count)];
-        int ms = SkillNameToInt(skillName);
-        return ms;
+        return SkillNameToInt(skillName);
     }
 
     private IEnumerator PlayFight(int ps, int ms)
@@ -342,7 +339,7 @@ public class L000022 : BaseLogic
             SoundManager.instance.PlaySound("sfx/Sound/L000022/武器碰撞声");
             SoundManager.instance.PlaySound("sfx/Sound/L000022/刺中敌人");
         });
-        Tween piaopiaoTween = m_BaiPiaoPiao.transform.DOLocalMoveX(2f, 0.4f).OnComplete(() =>
+        m_BaiPiaoPiao.transform.DOLocalMoveX(2f, 0.4f).OnComplete(() =>
         {
             //motou
             m_BaiPiaoPiao.transform.DOLocalMoveX(oldMtPosX, 0.4f);
