@@ -343,7 +343,7 @@ public class L000019 : BaseLogic
             m_StageA.QingNian.SetActive(false);
             // The leaving sprite is shown only once the tween starts. The 2 second wait below
             // matches the tween length before the level fails.
-            var tempMove = m_StageA.QingNianLeave.transform.DOLocalMoveX(10.8f, 2).OnStart(delegate () {
+            m_StageA.QingNianLeave.transform.DOLocalMoveX(10.8f, 2).OnStart(delegate () {
                 m_StageA.QingNianLeave.SetActive(true);
             });
             yield return new WaitForSeconds(2f);
