@@ -186,8 +186,8 @@ namespace L000019Stage
 
             if (dragTarget.GetComponent<UIDragItem>().itemVO.itemId == "B019004")
             {
-                bool result = this.l000019.IsGetFeiPiao && !this.l000019.IsLaoRenGetFeiPiao;
-                if (result && colliderList.Contains(LaoRen))
+                bool holdsQingNianFeiBiao = this.l000019.IsGetFeiPiao && !this.l000019.IsLaoRenGetFeiPiao;
+                if (holdsQingNianFeiBiao && colliderList.Contains(LaoRen))
                 {
                     this.l000019.IsLaoRenGetFeiPiao = true;
                     isConsume = true;
