@@ -13,17 +13,17 @@ namespace LevelLogic
         public PasserChangeCheckDelegate LeaveRowCheckHandler;
         public PasserChangeCheckDelegate InsertRowCheckHandler;
 
-        private Vector3[] _passerPostList;
+        private Vector3[] _passerPosList;
         public Vector3[] passerPosList
         {
             get
             {
-                return _passerPostList;
+                return _passerPosList;
             }
 
             set
             {
-                _passerPostList = value;
+                _passerPosList = value;
             }
         }
 
@@ -68,7 +68,7 @@ namespace LevelLogic
             if (this.PasserList.Count > 0)
             {
                 passer = this.PasserList[0];
-                bool IsTransform = false;
+                bool inCache = false;
                 bool allow = this.LeaveRowCheckHandler(passer, this.gameObject);
                 if (allow)
                 {
@@ -76,12 +76,12 @@ namespace LevelLogic
                     {
                         if (item == passer)
                         {
-                            IsTransform = true;
+                            inCache = true;
                             break;
                         }
                     }
 
-                    if (IsTransform)
+                    if (inCache)
                     {
                         //销毁已在缓存区的元素
                         GameObject.Destroy(passer.gameObject);
