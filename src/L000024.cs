@@ -18,13 +18,13 @@ public class L000024 : BaseLogic
     private GameObject m_Jiu;
     private GameObject m_Wan;
     private GameObject m_WhiteMark;
-    private GameObject m_Quite;
+    private GameObject m_Quiet;
     private GameObject m_PlayerCold;
     private GameObject m_PlayerTouTing;
     private GameObject m_LaoRen;
 
     private int whereFrom;
-    private int whichXsd;
+    private int xsdDirection;
 
     private Animator XsdAnimator;
     private float m_totalTime = 30;
@@ -36,10 +36,10 @@ public class L000024 : BaseLogic
     private bool m_StopTalk = false;
     private bool m_IsStartXsdEvent = false;
     private bool m_IsXsdGetFrog = false;
-    private bool m_IsStartNeezingEvent = false;
+    private bool m_IsStartSneezingEvent = false;
     private bool m_IsPlayerGetJiu = false;
     private bool m_IsStartThrowEvent = false;
-    private bool m_IsPlayerGetQuite = false;
+    private bool m_IsPlayerGetQuiet = false;
     private bool m_IsJiuNoHitAnyThing = false;
     private void Start()
     {
@@ -49,16 +49,16 @@ public class L000024 : BaseLogic
         Sprite[] bgs = Resources.LoadAll<Sprite>("Level/Common/Texture/Bg_" + levelData.id);
         DrawTiledTexture(bgs, bgObj.transform, true);
 
-        // Random.Range with int bounds excludes the max, so whereFrom is 1 or 2; whichXsd is the
+        // Random.Range with int bounds excludes the max, so whereFrom is 1 or 2; xsdDirection is the
         // matching slide direction, -1 for Xsd_1 and +1 for Xsd_2.
         whereFrom = Random.Range(1, 3);
         if (whereFrom == 1)
         {
-            whichXsd = -1;
+            xsdDirection = -1;
         }
         else if (whereFrom == 2)
         {
-            whichXsd = 1;
+            xsdDirection = 1;
         }
 
         m_Player = CreateTriggerObject("Player", true);
@@ -69,7 +69,7 @@ public class L000024 : BaseLogic
         m_Frog = CreateTriggerObject("Frog", true, new ItemVO(levelData.allItemDic["B024002"], 1));
         m_Jiu = CreateTriggerObject("Jiu", true, new ItemVO(levelData.allItemDic["B024003"], 1));
         m_WhiteMark = CreateTriggerObject("WhiteMark", false);
-        m_Quite = CreateTriggerObject("Quite", true);
+        m_Quiet = CreateTriggerObject("Quite", true);
         m_PlayerCold = CreateTriggerObject("Player/cold", true);
         m_PlayerTouTing = CreateTriggerObject("Player/touting", true);
         m_LaoRen = CreateTriggerObject("laoren_1", true);
@@ -92,7 +92,7 @@ public class L000024 : BaseLogic
     {
         m_Xsd.SetActive(true);
 
-        m_Xsd.transform.DOLocalMoveX(7.5f * whichXsd, 1).OnComplete(() =>
+        m_Xsd.transform.DOLocalMoveX(7.5f * xsdDirection, 1).OnComplete(() =>
         {
             XsdAnimator.SetInteger("Step", 1);
         });
@@ -124,12 +124,12 @@ public class L000024 : BaseLogic
         {
             SoundManager.instance.PlaySound("sfx/Sound/L000024/获得酒");
         }
-        else if (target.Equals(m_Quite))
+        else if (target.Equals(m_Quiet))
         {
-            if (m_IsStartNeezingEvent)
+            if (m_IsStartSneezingEvent)
             {
                 SoundManager.instance.PlaySound("sfx/Sound/L000024/获得纸张");
-                OnItemClickCallback(new ItemVO(levelData.allItemDic["B024001"], 1), m_Quite);
+                OnItemClickCallback(new ItemVO(levelData.allItemDic["B024001"], 1), m_Quiet);
             }
         }
         else if (target == m_Xsd)
@@ -168,7 +168,7 @@ public class L000024 : BaseLogic
     {
 
         Vector3 dzPos = m_Player.transform.Find("dz").transform.position;
-        if (m_IsPlayerGetQuite)
+        if (m_IsPlayerGetQuiet)
         {
             m_Player.transform.GetComponent<Animator>().SetInteger("Step", 4);
             ToolTip.Instance.ShowToolTip("T024005", UITPTYPE.THINK, "冷得都静不下来了,有什么可以暖暖身子的就好了！", new Vector3(dzPos.x + 1.2f, dzPos.y + 1.8f), 0, 1);
@@ -181,7 +181,7 @@ public class L000024 : BaseLogic
         yield return new WaitForSeconds(3);
         if (!m_IsPlayerGetJiu)
         {
-            if (m_IsPlayerGetQuite)
+            if (m_IsPlayerGetQuiet)
             {
                 m_Player.transform.GetComponent<Animator>().SetInteger("Step", 5);
                 SoundManager.instance.PlayDelayedSound("sfx/Sound/L000024/打喷嚏", false, 0.3f);
@@ -234,7 +234,7 @@ public class L000024 : BaseLogic
             SoundManager.instance.PlayDelayedSound("sfx/Sound/L000024/人体倒地", false, 0.3f);
             SoundManager.instance.PlayDelayedSound("sfx/Sound/L000024/受伤", false, 0.3f);
             m_Player.transform.GetComponent<Animator>().SetInteger("Step", 4);
-            if (m_IsStartNeezingEvent)
+            if (m_IsStartSneezingEvent)
             {
                 LevelFinish(false, "我的天哪，师傅居然如此的机警，果真是一代高人啊，对环境的感知能力远在我之上啊，佩服佩服！");
             }
@@ -333,9 +333,9 @@ public class L000024 : BaseLogic
         else if (colliderList.Contains(m_PlayerTouTing))
         {
             // The quiet item is accepted once; a second drop returns false.
-            if (dragTarget.GetComponent<UIDragItem>().itemVO.itemId == "B024001" && !m_IsPlayerGetQuite)
+            if (dragTarget.GetComponent<UIDragItem>().itemVO.itemId == "B024001" && !m_IsPlayerGetQuiet)
             {
-                m_IsPlayerGetQuite = true;
+                m_IsPlayerGetQuiet = true;
                 SoundManager.instance.PlaySound("sfx/Sound/L000024/使用静字符");
                 SoundManager.instance.PlayDelayedSound("sfx/Sound/L000024/坐下音效", false, 0.5f);
                 m_Player.transform.GetComponent<Animator>().SetInteger("Step", 3);
@@ -379,9 +379,9 @@ public class L000024 : BaseLogic
                 m_IsStartXsdEvent = true;
                 StartCoroutine(XsdEvent());
             }
-            else if (m_curTime >= 15 && !m_IsStartNeezingEvent)
+            else if (m_curTime >= 15 && !m_IsStartSneezingEvent)
             {
-                m_IsStartNeezingEvent = true;
+                m_IsStartSneezingEvent = true;
                 StartCoroutine(PlayerColdEvent());
             }
             else if (m_curTime >= 30 && !m_IsStartThrowEvent)
