@@ -157,7 +157,7 @@ public class L000024 : BaseLogic
             yield return new WaitForSeconds(6);
         }
         // Only reached once m_StopTalk is already true, so this wait finishes immediately.
-        yield return new WaitUntil(() => { bool a = true; return m_StopTalk == a; });
+        yield return new WaitUntil(() => m_StopTalk);
     }
     /// <summary>
     /// Cold phase: the target and bubble anchor depend on whether the quiet item was used ("dz"
@@ -368,9 +368,8 @@ public class L000024 : BaseLogic
     {
         if (levelState == LevelState.RUNNING)
         {
-            // Holds deltaTime despite the name, so the timer is game time scaled by m_timeSpeed.
-            float realtimeSinceStartup = Time.deltaTime;
-            m_curTime += realtimeSinceStartup * m_timeSpeed;
+            // The timer is game time scaled by m_timeSpeed.
+            m_curTime += Time.deltaTime * m_timeSpeed;
 
             // Events fire at 4 s (junior), 15 s (cold/sneeze) and 30 s (throw at a fixed left
             // point).
@@ -384,7 +383,7 @@ public class L000024 : BaseLogic
                 m_IsStartSneezingEvent = true;
                 StartCoroutine(PlayerColdEvent());
             }
-            else if (m_curTime >= 30 && !m_IsStartThrowEvent)
+            else if (m_curTime >= m_totalTime && !m_IsStartThrowEvent)
             {
                 m_IsStartThrowEvent = true;
                 StartCoroutine(ShiFuThrowJiu(new Vector3(-11, 0, -2)));
