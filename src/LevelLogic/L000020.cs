@@ -508,11 +508,11 @@ public class L000020 : BaseLogic
     /// and paying for bisha costs 3. The result is always clamped to 0..5, so 2 - 3 gives 0, not
     /// -1.
     /// </summary>
-    IEnumerator PlayerNQChange(bool use,int skillid=0)
+    IEnumerator PlayerNQChange(bool won,int skillid=0)
     {
         yield return new WaitForSeconds(0.2f);
 
-        if (use==true)
+        if (won==true)
         {
             vsBar.LNqData.nq ++;
         }
@@ -541,10 +541,10 @@ public class L000020 : BaseLogic
         vsBar.UpdateLBarNqView();
     }
 
-    IEnumerator MoTouNQChangge(bool use, int skillid = 0)
+    IEnumerator MoTouNQChangge(bool won, int skillid = 0)
     {
         yield return new WaitForSeconds(0.2f);
-        if (use == true)
+        if (won == true)
         {
             vsBar.RNqData.nq++;
         }
@@ -602,56 +602,56 @@ public class L000020 : BaseLogic
 
     }
 
-    string IntToSkillZhName(int str)
+    string IntToSkillZhName(int skillId)
     {
-        string finallNum = string.Empty;
-        switch (str)
+        string skillName = string.Empty;
+        switch (skillId)
         {
             case 0:
-                finallNum = "刺剑";
+                skillName = "刺剑";
 
                 break;
             case 1:
-                finallNum = "劈剑";
+                skillName = "劈剑";
                 break;
             case 2:
-                finallNum = "撩剑";
+                skillName = "撩剑";
                 break;
             case 4:
-                finallNum = "必杀";
+                skillName = "必杀";
                 break;
             case 5:
-                finallNum = "格挡";
+                skillName = "格挡";
                 break;
         }
 
-        return finallNum;
+        return skillName;
 
     }
 
-    string IntToSkillName(int str)
+    string IntToSkillName(int skillId)
     {
-        string finallNum = string.Empty;
-        switch (str)
+        string skillName = string.Empty;
+        switch (skillId)
         {
             case 0:
-                finallNum = "cijian";
+                skillName = "cijian";
                 break;
             case 1:
-                finallNum = "pijian";
+                skillName = "pijian";
                 break;
             case 2:
-                finallNum = "liaojian";
+                skillName = "liaojian";
                 break;
             case 4:
-                finallNum = "bisha";
+                skillName = "bisha";
                 break;
             case 5:
-                finallNum = "gedang";
+                skillName = "gedang";
                 break;
         }
 
-        return finallNum;
+        return skillName;
 
     }
 
@@ -717,12 +717,12 @@ namespace LevelLogic
         void Update()
         {
             time += Time.deltaTime;
-            float s=VerticalSpeed - G * time;
+            float vy=VerticalSpeed - G * time;
 
             // The stone moves along its local -right axis, so it flies leftward in its own frame
             // toward a target on that side.
             transform.Translate(-1 * transform.right * Speed * Time.deltaTime, Space.Self);
-            transform.Translate(transform.up * s * Time.deltaTime, Space.Self);
+            transform.Translate(transform.up * vy * Time.deltaTime, Space.Self);
         }
 
         void OnTriggerEnter2D(Collider2D other)
