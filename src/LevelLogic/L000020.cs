@@ -238,8 +238,7 @@ public class L000020 : BaseLogic
         {
             skillList.Remove("bisha");
         }
-        string str = skillList[Random.Range(0, skillList.Count)];
-        return SkillNameToInt(str);
+        return SkillNameToInt(skillList[Random.Range(0, skillList.Count)]);
         
     }
 
@@ -708,8 +707,7 @@ namespace LevelLogic
             transform.SetParent(parentTran);
             float distance = Vector3.Distance(transform.position , Target.transform.position);
             float tempTime = distance/ Speed;
-            float halfTime,time1;
-            halfTime =  time1 = tempTime * 0.5f;
+            float halfTime = tempTime * 0.5f;
             VerticalSpeed = G* halfTime;
            
         }
