@@ -95,7 +95,7 @@ public class L000016 : BaseLogic {
 	}
 
 	public void onCyBDie(){
-		Vector2 pos =(Vector2) CyB.transform.position;
+		Vector2 pos = CyB.transform.position;
 		// (-2.84, -0.18) is the target the fly is sent to when clicked. Reaching within 2 units of
 		// it makes the master swat the fly.
 		if(Vector2.Distance(pos,new Vector2(-2.84f, -0.18f)) <= 2f){
@@ -120,7 +120,7 @@ public class L000016 : BaseLogic {
 	}
 
 	public void onCyADie(){
-		Vector2 pos =(Vector2) CyA.transform.position;
+		Vector2 pos = CyA.transform.position;
 		if(Vector2.Distance(pos,new Vector2(7.4f, -2.1f)) <= 2f  || Vector2.Distance(pos,new Vector2(9.24f, -2.99f)) <= 2f){
 			SoundManager.instance.PlaySound ("sfx/Sound/L000016/苍蝇叫");
 			m_playerTimeSpeed = m_playerTimeSpeed - 0.1f;
@@ -131,7 +131,7 @@ public class L000016 : BaseLogic {
 	}
 
 	public void onCyCDie(){
-		Vector2 pos =(Vector2) CyC.transform.position;
+		Vector2 pos = CyC.transform.position;
 		if(Vector2.Distance(pos,new Vector2(4.03f, 1.62f)) <= 2f){
 			SoundManager.instance.PlaySound ("sfx/Sound/L000016/苍蝇叫");
 			m_playerTimeSpeed = m_playerTimeSpeed - 0.1f;
@@ -151,12 +151,12 @@ public class L000016 : BaseLogic {
 	}
 
 	private bool m_IsEat = false;
-	public void QingWaEat(Vector2 v,CyAgent fly){
+	public void QingWaEat(Vector2 flyPos,CyAgent fly){
 		// The frog eats only one fly; after that, any fly reaching it just shows the "full"
 		// tooltip.
 		if(m_IsEat == false){
-			Vector2 targetpos = (Vector2)m_QingWa.transform.position;
-			if(m_QingWa.activeSelf && Vector2.Distance(v,targetpos) <= 2f){
+			Vector2 frogPos = m_QingWa.transform.position;
+			if(m_QingWa.activeSelf && Vector2.Distance(flyPos,frogPos) <= 2f){
 				
 				fly.StopMove ();
 				fly.gameObject.SetActive (false);
@@ -166,7 +166,7 @@ public class L000016 : BaseLogic {
 				StartCoroutine (DoQingWaEat());
 				m_IsEat = true;
 			}
-		} else if(Vector2.Distance(v,(Vector2)m_QingWa.transform.position) <= 2f){
+		} else if(Vector2.Distance(flyPos,m_QingWa.transform.position) <= 2f){
 
 			ToolTip.Instance.ShowToolTip("T016001", UITPTYPE.TALK, "呱呱呱，眼前就是一堆食物，我也是吃不下了！",
 				new Vector3(m_QingWa.transform.position.x + 1.2f, m_QingWa.transform.position.y + 1.2f), 0, 1.5f);
