@@ -152,9 +152,9 @@ public class L000017 : BaseLogic {
     }
     public void ShowJiaoYinTips(GameObject targetGo) {
         SoundManager.instance.PlaySound("sfx/Sound/L000017/使用玻璃", false);
-        StartCoroutine(DoShowJiaoYingTips(targetGo));
+        StartCoroutine(DoShowJiaoYinTips(targetGo));
     }
-    IEnumerator DoShowJiaoYingTips(GameObject targetGo) {
+    IEnumerator DoShowJiaoYinTips(GameObject targetGo) {
         if (HeShangDataDict.ContainsKey(targetGo)) {
             int xieyinIndex = HeShangDataDict[targetGo].JiaoYinIndex;
             // Expects a child named xy_ followed by the index, e.g. xy_5 for JiaoYinIndex 5; Find
@@ -230,12 +230,12 @@ public class L000017 : BaseLogic {
             m_StageB.QuRenXiaoTou.SetActive(true);
         }
     }
-    public void ConfirmXiaoTou(bool xiaotou) {
-        StartCoroutine(DoFindXiaoTou(xiaotou));
+    public void ConfirmXiaoTou(bool confirmed) {
+        StartCoroutine(DoFindXiaoTou(confirmed));
     }
-    IEnumerator DoFindXiaoTou(bool xiaotou) {
+    IEnumerator DoFindXiaoTou(bool confirmed) {
         m_StageB.QuRenXiaoTou.SetActive(false);
-        if (xiaotou) {
+        if (confirmed) {
             // XTGo stays set after a confirm and is cleared only on cancel.
             if (XTGo!=null&&HeShangDataDict.ContainsKey(XTGo)) {
                 bool isXT = HeShangDataDict[XTGo].IsBad;
