@@ -28,14 +28,14 @@ public class L000000 : BaseLogic {
 
         newGuid = GameManager.instance.Instantiate(Resources.Load<GameObject>("UI/Level/NewGuide/NewGuidePanel"), mainUI.transform).GetComponent<NewGuide>();
         newGuid.onBtnClickEvent += StartTry;
-        StartCoroutine(NewGuidAnim());
+        StartCoroutine(NewGuideAnim());
 
         m_Player = CreateTriggerObject("Player");
         m_Xsd = CreateTriggerObject("Xsd", false);
         m_Mj = CreateTriggerObject("mj");
         Transform bgTransform = CreateTriggerObject("Bg", false).transform;
-        Sprite[] bgGs = Resources.LoadAll<Sprite>("Level/Common/Texture/Bg_" + levelData.id);
-        DrawTiledTexture(bgGs, bgTransform);
+        Sprite[] bgSprites = Resources.LoadAll<Sprite>("Level/Common/Texture/Bg_" + levelData.id);
+        DrawTiledTexture(bgSprites, bgTransform);
     }
 
     protected override void OnPointerClick(GameObject target) {
@@ -79,7 +79,7 @@ public class L000000 : BaseLogic {
     }
 
     //关卡简介界面动画
-    IEnumerator NewGuidAnim() {
+    IEnumerator NewGuideAnim() {
         yield return new WaitForSeconds(1.5f);
         newGuid.GetComponent<CanvasGroup>().DOFade(1f, 1.5f).OnComplete(newGuid.ShowBtn);
     }

@@ -48,8 +48,8 @@ public class L000002 : BaseLogic {
         m_Mouse = CreateTriggerObject("Mouse");
         m_BrokenWall = CreateTriggerObject("BrokenWall");
         Transform bgTransform = CreateTriggerObject("Bg", false).transform;
-        Sprite[] bgGs = Resources.LoadAll<Sprite>("Level/Common/Texture/Bg_" + levelData.id);
-        DrawTiledTexture(bgGs, bgTransform);
+        Sprite[] bgSprites = Resources.LoadAll<Sprite>("Level/Common/Texture/Bg_" + levelData.id);
+        DrawTiledTexture(bgSprites, bgTransform);
 
         m_Book.SetActive(false);
         m_Burrows.SetActive(false);
