@@ -52,14 +52,14 @@ public class ChapterView : MonoBehaviour
         PagePoint = gameObject.transform.Find("PagePoint");
         PageMoveLeftBtn.gameObject.SetActive(false);
         // Example: 14 levels give ceil(14/6) = 3 pages.
-        float tempCount = (float)levelVOList.Count;
-        pageNum = Mathf.CeilToInt(tempCount/ pageChildNum);
+        float levelCount = levelVOList.Count;
+        pageNum = Mathf.CeilToInt(levelCount/ pageChildNum);
         scrollViewContent.GetComponent<GridLayoutGroup>().constraintCount = pageNum;
         SoundManager.instance.PlayBGM("sfx/Music/bgm1",true);
         var tempIndex = 0;
         var tempList = new List<LevelVO>();
         // Fills pages of six; a partial remainder becomes the final page.
-        for (int i = 1; i <= tempCount; i++)
+        for (int i = 1; i <= levelCount; i++)
         {
             tempList.Add(levelVOList[i - 1]);
             if (i % pageChildNum == 0)
