@@ -170,12 +170,12 @@ public class ChapterView : MonoBehaviour
     {
         MoneyLb.text = money+"";
     }
-    public void UpdatePageMoveToView(string levelOVId)
+    public void UpdatePageMoveToView(string levelId)
     {
         var targetPage = 0;
         foreach (var item in levelVOList)
         {
-            if (item.id == levelOVId)
+            if (item.id == levelId)
             {
                 // Page is index / 6 rounded down, so with 0-based indices index 6 is on page 1.
                 targetPage = Mathf.FloorToInt(item.levelData.index / pageChildNum);
@@ -190,13 +190,13 @@ public class ChapterView : MonoBehaviour
             MoveNext(targetPage - CurrentPage, PageShowType.Move);
         }
     }
-    public void UpdatePageStaticToView(string levelOVId)
+    public void UpdatePageStaticToView(string levelId)
     {
         
         var targetPage = 0;
         foreach (var item in levelVOList)
         {
-            if (item.id == levelOVId)
+            if (item.id == levelId)
             {
                 targetPage = Mathf.FloorToInt(item.levelData.index / pageChildNum);
             }
