@@ -211,39 +211,39 @@ public class ChapterView : MonoBehaviour
         }
         UpdateArrowBtn();
     }
-    public void MoveNext(int go,PageShowType showType)
+    public void MoveNext(int pageDelta,PageShowType showType)
     {
         
         // Single-step moves past either end are ignored; larger jumps are not bounded here.
         if (CurrentPage == 0)
         {
-            if (go == -1)
+            if (pageDelta == -1)
             {
                 return;
             }
         }
         if (CurrentPage == LevelPageDict.Count-1)
         {
-            if (go == 1)
+            if (pageDelta == 1)
             {
                 return;
             }
         }
-        var posX = scrollViewContent.GetComponent<RectTransform>().anchoredPosition;
+        var anchoredPos = scrollViewContent.GetComponent<RectTransform>().anchoredPosition;
         if (showType==PageShowType.Move)
         {
             
             isTweening = true;
             // Each page is 1500 units wide; the offset is relative to the current position, so
             // overlapping tweens would drift, which is why callers check isTweening.
-            scrollViewContent.GetComponent<RectTransform>().DOAnchorPosX(posX.x - 1500 * go, 0.5f).OnComplete(()=> {
+            scrollViewContent.GetComponent<RectTransform>().DOAnchorPosX(anchoredPos.x - 1500 * pageDelta, 0.5f).OnComplete(()=> {
                 isTweening = false;
             });
         }else if(showType==PageShowType.Static)
         {
-            scrollViewContent.GetComponent<RectTransform>().anchoredPosition = new Vector2(posX.x - 1500 * go, posX.y);
+            scrollViewContent.GetComponent<RectTransform>().anchoredPosition = new Vector2(anchoredPos.x - 1500 * pageDelta, anchoredPos.y);
         }
-        CurrentPage = CurrentPage + go;
+        CurrentPage = CurrentPage + pageDelta;
         UpdateArrowBtn();
         UpdatePagePoint();
     }
