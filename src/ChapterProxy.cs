@@ -140,7 +140,6 @@ public class LevelVO
     public bool isOpen
     {
         get {
-            var flag = true;
             LevelVO preLevelVO = null;
             // "-1" marks a level without a predecessor, so it is always open.
             if (levelData.preLevelId == "-1")
@@ -149,7 +148,7 @@ public class LevelVO
             }else{
                 preLevelVO = levelVODic[levelData.preLevelId];
             }
-            return preLevelVO == null || preLevelVO.isFinish == flag;
+            return preLevelVO == null || preLevelVO.isFinish;
         }
     }
 }
