@@ -100,7 +100,7 @@ public class LevelHintWindow : NormalWindow
 
         HintLb.text = levelVO.levelData.hintTexts[index];
 
-        MoneyBtn.transform.Find("Gold").GetComponent<Image>().sprite = (Sprite)Resources.Load<Sprite>(PATH+ costImageArr[index]);
+        MoneyBtn.transform.Find("Gold").GetComponent<Image>().sprite = Resources.Load<Sprite>(PATH+ costImageArr[index]);
         MoneyBtn.transform.Find("Gold").GetComponent<Image>().SetNativeSize();
     }
 

@@ -52,20 +52,20 @@ public class LevelResultWindow : NormalWindow
 
             // The return button, title and background switch to the win or loss artwork, since the
             // prefab holds only one version.
-            ReturnBtn.GetComponent<Image>().sprite = (Sprite)Resources.Load<Sprite>(PATH+ "cgxx1");
-            gameObject.transform.Find("TitleImage").GetComponent<Image>().sprite = (Sprite)Resources.Load<Sprite>(PATH + "cg1");
+            ReturnBtn.GetComponent<Image>().sprite = Resources.Load<Sprite>(PATH+ "cgxx1");
+            gameObject.transform.Find("TitleImage").GetComponent<Image>().sprite = Resources.Load<Sprite>(PATH + "cg1");
 
-            gameObject.transform.Find("Bg").GetComponent<Image>().sprite = (Sprite)Resources.Load<Sprite>("UI/Common/GridBg/GridBg01");
+            gameObject.transform.Find("Bg").GetComponent<Image>().sprite = Resources.Load<Sprite>("UI/Common/GridBg/GridBg01");
         }
         else
         {
             Lose.SetActive(true);
             RetryBtn.gameObject.SetActive(true);
             HelpBtn.gameObject.SetActive(true);
-            ReturnBtn.GetComponent<Image>().sprite = (Sprite)Resources.Load<Sprite>(PATH + "sbxx1");
-            gameObject.transform.Find("TitleImage").GetComponent<Image>().sprite = (Sprite)Resources.Load<Sprite>(PATH + "sb1");
+            ReturnBtn.GetComponent<Image>().sprite = Resources.Load<Sprite>(PATH + "sbxx1");
+            gameObject.transform.Find("TitleImage").GetComponent<Image>().sprite = Resources.Load<Sprite>(PATH + "sb1");
 
-            gameObject.transform.Find("Bg").GetComponent<Image>().sprite = (Sprite)Resources.Load<Sprite>("UI/Common/GridBg/GridBg02");
+            gameObject.transform.Find("Bg").GetComponent<Image>().sprite = Resources.Load<Sprite>("UI/Common/GridBg/GridBg02");
         }
 
         AddClick(NextBtn);

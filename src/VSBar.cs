@@ -52,7 +52,7 @@ public class VSBar : MonoBehaviour
         m_LBar_NameLb.text = LHpData.name;
         // overrideSprite replaces the displayed sprite without touching the prefab's own sprite,
         // and SetNativeSize then resizes the image to the loaded head picture.
-        m_LBar.Find("HeadPic").GetComponent<Image>().overrideSprite = (Sprite)Resources.Load<Sprite>(LHpData.headImagePath);
+        m_LBar.Find("HeadPic").GetComponent<Image>().overrideSprite = Resources.Load<Sprite>(LHpData.headImagePath);
         m_LBar.Find("HeadPic").GetComponent<Image>().SetNativeSize();
         m_LBar_HpNameLb.text = LHpData.hpName;
         m_LBar_NqNameLb.text = LNqData.nqName;
@@ -66,7 +66,7 @@ public class VSBar : MonoBehaviour
         m_RBar_NqLb = m_RBar.Find("NqLb").GetComponent<Text>();
 
         m_RBar_NameLb.text = RHpData.name;
-        m_RBar.Find("HeadPic").GetComponent<Image>().overrideSprite = (Sprite)Resources.Load<Sprite>(RHpData.headImagePath);
+        m_RBar.Find("HeadPic").GetComponent<Image>().overrideSprite = Resources.Load<Sprite>(RHpData.headImagePath);
         m_RBar.Find("HeadPic").GetComponent<Image>().SetNativeSize();
         m_RBar_HpNameLb.text = RHpData.hpName;
         m_RBar_NqNameLb.text = RNqData.nqName;
