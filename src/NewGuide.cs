@@ -13,7 +13,7 @@ public class NewGuide : MonoBehaviour
     private GameObject m_Arrow;
     private GameObject m_GoldTip;
     private GameObject m_Cover;
-    private Animator m_NewGuildAnimator;
+    private Animator m_NewGuideAnimator;
     private AnimatorStateInfo currentGuideStage;
 
     public delegate void OnBtnClickDelegate(GameObject go);
@@ -30,7 +30,7 @@ public class NewGuide : MonoBehaviour
         m_Cover = transform.Find("Cover").gameObject;
         m_Arrow = transform.Find("Arrow2").gameObject;
         m_GoldTip = transform.Find("GoldTip2").gameObject;
-        m_NewGuildAnimator = transform.GetComponent<Animator>();
+        m_NewGuideAnimator = transform.GetComponent<Animator>();
         m_tryBtn.gameObject.SetActive(false);
         m_reViewBtn.gameObject.SetActive(false);
 
@@ -68,7 +68,7 @@ public class NewGuide : MonoBehaviour
         m_GoldTip.SetActive(false);
         // Clearing ReStart lets the Animator leave the replay state; ReViewBtn sets it true to
         // play the guide again.
-        m_NewGuildAnimator.SetBool("ReStart", false);
+        m_NewGuideAnimator.SetBool("ReStart", false);
     }
 
     void OnClick(GameObject sender)
@@ -76,7 +76,7 @@ public class NewGuide : MonoBehaviour
         switch (sender.name)
         {
             case "ReViewBtn":
-                m_NewGuildAnimator.SetBool("ReStart", true);
+                m_NewGuideAnimator.SetBool("ReStart", true);
                 break;
             case "TryBtn":
                 // onBtnClickEvent is a plain delegate field, so assigning it replaces any earlier
