@@ -19,8 +19,8 @@ public class LevelResultWindow : NormalWindow
     GameObject Lose;
     GameObject Win;
 
-    public delegate void OnBtnClickHDelegate(string status);
-    public event OnBtnClickHDelegate OnBtnClickEvent;
+    public delegate void OnBtnClickDelegate(string status);
+    public event OnBtnClickDelegate OnBtnClickEvent;
 
     // Use this for initialization
     void Start()
