@@ -91,10 +91,10 @@ public class LevelHintWindow : NormalWindow
     {
         // While locked, the buy and help buttons show instead of the text; the text is still
         // assigned so it is ready once unlocked.
-        bool value = levelVO.hintArr[index] == 0;
-        MoneyBtn.gameObject.SetActive(value);
-        HelpBtn.gameObject.SetActive(value);
-        HintLb.gameObject.SetActive(!value);
+        bool locked = levelVO.hintArr[index] == 0;
+        MoneyBtn.gameObject.SetActive(locked);
+        HelpBtn.gameObject.SetActive(locked);
+        HintLb.gameObject.SetActive(!locked);
 
                 
 
