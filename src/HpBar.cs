@@ -36,8 +36,7 @@ public class HpBar : MonoBehaviour
     /// </summary>
     public void UpdateView()
     {
-        float v = hpData.hp / hpData.hpMax;
-        m_HpBarProgress.fillAmount = v;
+        m_HpBarProgress.fillAmount = hpData.hp / hpData.hpMax;
         m_HpLb.text = hpData.hp + "/" + hpData.hpMax;
     }
     public float sizeWidth
