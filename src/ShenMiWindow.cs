@@ -62,9 +62,9 @@ public class ShenMiWindow : NormalWindow
             {
                 SDKManager.instance.PlayerAction("AD_SHOW_VIDEO", null);
             }
-            SDKManager.instance.ShowRewardedAd((type) =>
+            SDKManager.instance.ShowRewardedAd((result) =>
             {
-                switch (type)
+                switch (result)
                 {
                     case "success":
                         DisposeWithEvent();
