@@ -226,7 +226,7 @@ public class L000018 : BaseLogic
         // This waits one frame, so the scene changes happen after the drag handling has returned.
         yield return null;
         // This closes the player's earlier ordering tooltip before the waiter speaks.
-        ToolTip.Instance.DisplayOneUnit("T018001");
+        ToolTip.Instance.DisposeOneUnit("T018001");
         ToolTip.Instance.ShowToolTip("T018008",UITPTYPE.TALK,m_XiaoEr.transform.Find("xiaoer_2").gameObject,"大豪客张有忌请各位喝酒吃肉啦，还打个屁哦", 0f, 3f);
         m_XiaoEr.transform.Find("xiaoer").gameObject.SetActive(false);
         m_XiaoEr.transform.Find("xiaoer_2").gameObject.SetActive(true);

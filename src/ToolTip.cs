@@ -112,11 +112,11 @@ public class ToolTip : MonoBehaviour
         {
             AllToolTips[tipsid].gameObject.SetActive(true);
             yield return new WaitForSeconds(stayTime);
-            DisplayOneUnit(tipsid);
+            DisposeOneUnit(tipsid);
         }
     }
 
-    public void DisplayOneUnit(string tipsid)
+    public void DisposeOneUnit(string tipsid)
     {
         if (AllToolTips.ContainsKey(tipsid))
         {
