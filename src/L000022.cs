@@ -367,7 +367,7 @@ public class L000022 : BaseLogic
             if (pSkill <= 2)
             {
                 pSkill = 3;
-                StartCoroutine(MoTouNQChangge(false, mSkill));
+                StartCoroutine(MoTouNQChange(false, mSkill));
             }
             if (mSkill <= 2)
             {
@@ -390,7 +390,7 @@ public class L000022 : BaseLogic
         else if (pSkill - mSkill == -1 || pSkill - mSkill == 2)
         {
             StartCoroutine(PlayerLossHp(pSkill, mSkill));
-            StartCoroutine(MoTouNQChangge(true, mSkill));
+            StartCoroutine(MoTouNQChange(true, mSkill));
             Debug.Log("玩家出:" + IntToSkillZhName(pSkill) + ",魔头出：" + IntToSkillZhName(mSkill) + " ==== 玩家输");
         }
     }
@@ -509,7 +509,7 @@ public class L000022 : BaseLogic
         vsBar.UpdateLBarNqView();
     }
 
-    private IEnumerator MoTouNQChangge(bool gain, int skillid = 0)
+    private IEnumerator MoTouNQChange(bool gain, int skillid = 0)
     {
         yield return new WaitForSeconds(0.2f);
         if (gain)

@@ -345,7 +345,7 @@ public class L000020 : BaseLogic
             if (pSkill<= 2)
             {
                 pSkill = 3;
-                StartCoroutine(MoTouNQChangge(false, mSkill));
+                StartCoroutine(MoTouNQChange(false, mSkill));
             }
             if (mSkill<=2)
             {
@@ -371,7 +371,7 @@ public class L000020 : BaseLogic
         if (pSkill - mSkill == -1 || pSkill - mSkill == 2)
         {
             finallResult = 3;
-            StartCoroutine(MoTouNQChangge(true,mSkill));
+            StartCoroutine(MoTouNQChange(true,mSkill));
             Debug.Log("玩家出:" + IntToSkillZhName(pSkill) + ",魔头出：" + IntToSkillZhName(mSkill) + " ==== 玩家输");
         }
 
@@ -507,11 +507,11 @@ public class L000020 : BaseLogic
     /// and paying for bisha costs 3. The result is always clamped to 0..5, so 2 - 3 gives 0, not
     /// -1.
     /// </summary>
-    IEnumerator PlayerNQChange(bool won,int skillid=0)
+    IEnumerator PlayerNQChange(bool gain,int skillid=0)
     {
         yield return new WaitForSeconds(0.2f);
 
-        if (won==true)
+        if (gain==true)
         {
             vsBar.LNqData.nq ++;
         }
@@ -540,10 +540,10 @@ public class L000020 : BaseLogic
         vsBar.UpdateLBarNqView();
     }
 
-    IEnumerator MoTouNQChangge(bool won, int skillid = 0)
+    IEnumerator MoTouNQChange(bool gain, int skillid = 0)
     {
         yield return new WaitForSeconds(0.2f);
-        if (won == true)
+        if (gain == true)
         {
             vsBar.RNqData.nq++;
         }
