@@ -143,7 +143,7 @@ public class ChapterView : MonoBehaviour
         if (seconds == 0)
         {
             ShenMiBtn.GetComponent<ShenMiButton>().SetText(string.Empty);
-            if (SDKManager.instance.IsRedioReady())
+            if (SDKManager.instance.IsVideoReady())
             {
                 ShenMiBtn.GetComponent<ShenMiButton>().SetState("normal");
             }

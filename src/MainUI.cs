@@ -142,7 +142,7 @@ public class MainUI : MonoBehaviour
             }
             else
             {
-                SDKManager.instance.HideBanerView();
+                SDKManager.instance.HideBannerView();
             }
             break;
 		}

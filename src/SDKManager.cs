@@ -50,7 +50,7 @@ public class SDKManager : MonoBehaviour
         }
     }
 
-    public bool IsRedioReady()
+    public bool IsVideoReady()
     {
         return Advertisement.IsReady("rewardedVideo");
     }
@@ -81,7 +81,7 @@ public class SDKManager : MonoBehaviour
         TJAP.Instance.ShowBanner(new ADCallBack());
     }
 
-    public void HideBanerView()
+    public void HideBannerView()
     {
         TJAP.Instance.CloseBanner();
     }

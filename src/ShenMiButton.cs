@@ -60,7 +60,7 @@ public class ShenMiButton : MonoBehaviour
         if (seconds == 0)
         {
             SetText("");
-            if (SDKManager.instance.IsRedioReady())
+            if (SDKManager.instance.IsVideoReady())
             {
                 SetState("normal");
             }else{

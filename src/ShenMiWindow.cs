@@ -49,7 +49,7 @@ public class ShenMiWindow : NormalWindow
 
     public void ShowRewardedAd()
     {
-        if (SDKManager.instance.IsRedioReady())
+        if (SDKManager.instance.IsVideoReady())
         {
             if (playType == "mfjb")
             {
