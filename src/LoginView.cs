@@ -104,8 +104,8 @@ public class LoginView : MonoBehaviour
         m_Guang.DOLocalRotate(new Vector3(0, 0, 360), 3, RotateMode.LocalAxisAdd).SetLoops(-1);
 
         // Reads isXinShouCanRecharge only once at Start, so setting it later needs a call to
-        // ShowWinShou.
-        ShowWinShou(isXinShouCanRecharge);
+        // ShowXinShou.
+        ShowXinShou(isXinShouCanRecharge);
 
         gameObject.transform.Find("VersionLb").GetComponent<Text>().text = "v0.3.5.03";
 
@@ -139,7 +139,7 @@ public class LoginView : MonoBehaviour
         }
     }
 
-    public void ShowWinShou(bool value)
+    public void ShowXinShou(bool value)
     {
         m_XinShouBtn.gameObject.SetActive(value);
         m_Guang.gameObject.SetActive(value);

@@ -38,7 +38,7 @@ public class LoginViewMediator : Mediator
                 {
                     if (paid)
                     {
-                        loginView.ShowWinShou(false);
+                        loginView.ShowXinShou(false);
                         loginView.xinShouWindow.OnClose();
                     }
                 });
