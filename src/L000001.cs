@@ -54,8 +54,8 @@ public class L000001 : BaseLogic {
         ShuZhi = CreateTriggerObject("ShuZhi");
 
         Transform bgTransform = CreateTriggerObject("Bg", false).transform;
-        Sprite[] bgGs = Resources.LoadAll<Sprite>("Level/Common/Texture/Bg_" + levelData.id);
-        DrawTiledTexture(bgGs, bgTransform);
+        Sprite[] bgSprites = Resources.LoadAll<Sprite>("Level/Common/Texture/Bg_" + levelData.id);
+        DrawTiledTexture(bgSprites, bgTransform);
 
         Fire.SetActive(false);
         m_Wind.SetActive(false);

@@ -138,13 +138,13 @@ public class L000013 : BaseLogic
 		int i = 0;
 		while (i < m_StageA.RowA.Max - 2)
 		{
-			m_StageA.RowA.JoinTheLine(RamdomGetPasser("rowA"));
+			m_StageA.RowA.JoinTheLine(RandomGetPasser("rowA"));
 			i++;
 		}
 		int j = 0;
 		while (j < m_StageA.RowB.Max - 2)
 		{
-			m_StageA.RowB.JoinTheLine(RamdomGetPasser("rowB"));
+			m_StageA.RowB.JoinTheLine(RandomGetPasser("rowB"));
 			j++;
 		}
 	}
@@ -153,7 +153,7 @@ public class L000013 : BaseLogic
 	/// Returns null when the cache for that row has no Passer children, or when row is neither
 	/// "rowA" nor "rowB".
 	/// </summary>
-	public Passer RamdomGetPasser(string row)
+	public Passer RandomGetPasser(string row)
 	{
 		Passer result = null;
 		if (row == "rowA")
@@ -589,13 +589,13 @@ public class L000013 : BaseLogic
 		{
 			m_rowAtime = 0f;
 			m_StageA.RowA.LeaveTheLine();
-			m_StageA.RowA.JoinTheLine(RamdomGetPasser("rowA"));
+			m_StageA.RowA.JoinTheLine(RandomGetPasser("rowA"));
 		}
 		if (m_rowBtime >= 3f && !m_isRowBPause)
 		{
 			m_rowBtime = 0f;
 			m_StageA.RowB.LeaveTheLine();
-			m_StageA.RowB.JoinTheLine(RamdomGetPasser("rowB"));
+			m_StageA.RowB.JoinTheLine(RandomGetPasser("rowB"));
 		}
 		// A new boast bubble comes every 3 seconds. None comes while the player's interruption is
 		// being handled or while the bragging sequence is running.

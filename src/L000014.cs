@@ -40,7 +40,7 @@ public class L000014 : BaseLogic
     private bool m_IsGetFrog = false;
     private int m_CurPlayerThrowNumber = 0;
     //师傅反击第x次
-    private int m_ShiFuRamdomAttackBackNum ;
+    private int m_ShiFuRandomAttackBackNum ;
     private Vector3 m_PlayerAnQiOriginPoint = new Vector3(2.55f, 0.62f, -5f);
     private Vector3 m_ShiFuAnQiOriginPoint = new Vector3(-4.34f, 0.62f, -5f);
     private bool m_isKillQingWa = false;
@@ -82,7 +82,7 @@ public class L000014 : BaseLogic
         
         m_QingWa = this.CreateTriggerObject("qingwa", false);
         
-        m_ShiFuRamdomAttackBackNum = UnityEngine.Random.Range(2, 6);
+        m_ShiFuRandomAttackBackNum = UnityEngine.Random.Range(2, 6);
     }
     
     protected override void OnPointerClick(GameObject target)
@@ -247,7 +247,7 @@ public class L000014 : BaseLogic
                     m_QingWa.SetActive(true);
                     this.StartCoroutine(this.XiaoShiDiFaFeng());
                 }
-                if (this.m_CurPlayerThrowNumber == this.m_ShiFuRamdomAttackBackNum)
+                if (this.m_CurPlayerThrowNumber == this.m_ShiFuRandomAttackBackNum)
                 {
                     this.StartCoroutine(this.ShiFuFanJi());
                 }

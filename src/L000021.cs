@@ -112,7 +112,7 @@ public class L000021 : BaseLogic
     }
 
     //关卡中通用的失败处理, 直接调用主程序里的下面的方法
-    public void NeveTouchGirl()
+    public void NeverTouchGirl()
     {
         SoundManager.instance.PlaySound("sfx/Sound/L000021/耳光");
         LevelFinish(false, "乘人之危，并非侠士所为！", 1f);

@@ -86,7 +86,7 @@ namespace L000021Stage
             }
             else if (target == NvXia)
             {
-                this.l000021.NeveTouchGirl();
+                this.l000021.NeverTouchGirl();
             }
             else if (target == Jiu)
             {

@@ -679,7 +679,7 @@ namespace LevelLogic
         public GameObject Target;
         public float VerticalSpeed;
         public float Speed = 10f;
-        public StoneFlyDelete onStoneFlyEvent;
+        public StoneFlyDelegate onStoneFlyEvent;
         public Transform parentTran;
         private Vector3 m_pos;
         public Vector3 Pos
@@ -696,7 +696,7 @@ namespace LevelLogic
             }
         }
         float time;
-        public delegate void StoneFlyDelete(GameObject other);
+        public delegate void StoneFlyDelegate(GameObject other);
         /// <summary>
         /// Launch speed is set so the arc returns to its starting height after travelling the
         /// straight-line distance at Speed. For example, a distance of 5 at Speed 10 takes 0.5 s,

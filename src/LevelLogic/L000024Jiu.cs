@@ -9,7 +9,7 @@ namespace LevelLogic
     /// </summary>
     public class L000024Jiu : MonoBehaviour
     {
-        public JiuFlyTriggerDelegte onJiuFlyTriggerEvent;
+        public JiuFlyTriggerDelegate onJiuFlyTriggerEvent;
         public JiuFlyFinishDelegate onJiuFlyFinish;
 
         private Vector3 m_pos;
@@ -47,7 +47,7 @@ namespace LevelLogic
                 onJiuFlyTriggerEvent(collision.gameObject, gameObject);
             }
         }
-        public delegate void JiuFlyTriggerDelegte(GameObject other, GameObject self);
+        public delegate void JiuFlyTriggerDelegate(GameObject other, GameObject self);
         public delegate void JiuFlyFinishDelegate(GameObject self);
     }
 }
